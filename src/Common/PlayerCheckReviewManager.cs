@@ -1,0 +1,37 @@
+using UnityEngine;
+using CommonBratalia;
+
+namespace Common
+{
+	/// <summary>
+	/// レビューをしてもらなかったとき、もう一度要請するか
+	/// </summary>
+    public class PlayerCheckReviewManager {
+        private static PlayerCheckReviewManager instance;
+
+        public static PlayerCheckReviewManager Instance {
+            get {
+                if (instance == null) {
+                    instance = new PlayerCheckReviewManager();
+                }
+                return instance;
+            }
+        }
+
+        
+
+        /// <summary>
+        /// False until SavePlayerChecked(true) is called. The flag is kept in saved data across
+        /// sessions.
+        /// </summary>
+        public bool IsPlayerChecked() {
+            var flgAlready = SaveManager.Instance.LoadBool("key_player_watch_review_dialog", false);
+            return flgAlready;
+        }
+
+
+        public void SavePlayerChecked(bool isChecked) {
+            SaveManager.Instance.SaveBool("key_player_watch_review_dialog", isChecked);
+        }
+    }
+}

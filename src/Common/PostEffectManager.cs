@@ -1,0 +1,28 @@
+using UnityEngine;
+using CommonBratalia;
+
+namespace Common
+{
+    public class PostEffectManager : SingletonBase<PostEffectManager>
+    {
+        /// <summary>
+        /// ポストエフェクト有効化を保存
+        /// </summary>
+        /// <param name="isEnable"></param>
+        public void Save(bool isEnable)
+        {
+            SaveManager.Instance.SaveBool("key_post_effect", isEnable);
+        }
+
+        /// <summary>
+        /// ポストエフェクト有効化を取得（OSで）
+        /// </summary>
+        /// <returns></returns>
+        public bool IsPostEffectEnable()
+        {
+            // The defaults true and false are both handed to LoadBoolByOS, which picks between
+            // them; Save writes one key regardless of OS.
+            return SaveManager.Instance.LoadBoolByOS("key_post_effect", true, false);
+        }
+    }
+}

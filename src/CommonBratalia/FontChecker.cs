@@ -1,0 +1,85 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+using TMPro;
+
+
+
+//----------------------------------------------------------------
+namespace CommonBratalia
+{
+	/// <summary>
+	/// Sets the font on this object's text and every child's text to match the current language.
+	/// </summary>
+	public class FontChecker : MonoBehaviour
+	{
+		/// <summary>
+		/// 中国語のフォント
+		/// </summary>
+		[Header("Chinese Font")]
+		[SerializeField] TMP_FontAsset fontAssetCh;
+
+		/// <summary>
+		/// 日本語のフォント
+		/// </summary>
+		[Header("Japanese Font")]
+		[SerializeField] TMP_FontAsset fontAssetJp;
+
+		/// <summary>
+		/// OnEnable()時に、フォント再設定
+		/// </summary>
+		[Header("OnEnable Check")]
+		[SerializeField] bool isOnEnableCheck = false;
+
+		//================================================================
+		void Start()
+		{
+			// Always checked at Start. OnEnable also checks only when the flag is set, so
+			// re-enabling can pick up a language change.
+			check();
+		}
+
+
+		//================================================================
+		void OnEnable()
+		{
+			// 設定により、スルー
+			if( !isOnEnableCheck){
+				return;
+			}
+
+			check ();
+		}
+
+		//================================================================
+		void check()
+		{
+			List<TextMeshProUGUI> objList = new List<TextMeshProUGUI>();
+
+			TextMeshProUGUI textObj1 = GetComponent<TextMeshProUGUI>();
+			if( textObj1 != null ){
+				objList.Add( textObj1 );
+			}
+			
+			// true includes inactive children, so hidden texts get the font before they are shown.
+			TextMeshProUGUI[] textObj2 = GetComponentsInChildren<TextMeshProUGUI>(true);
+			for(int i = 0; i < textObj2.Length; i++){
+				objList.Add( textObj2[i] );
+			}
+
+			IngameTextManager.Language language = IngameTextManager.Instance.CurrSettingLanguage();
+
+			TMP_FontAsset fontAsset;
+			// Every language other than Chinese uses the Japanese font.
+			if(language == IngameTextManager.Language.Chinese){
+				fontAsset = fontAssetCh;
+			}else{
+				fontAsset = fontAssetJp;
+			}	
+
+			for(int i = 0; i < objList.Count; i++){
+				objList[i].font = fontAsset;
+			}
+		}
+	}
+}
