@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using cakeslice;
 using CommonBratalia;
 using UnityEngine;
 using UnityEngine.UI;

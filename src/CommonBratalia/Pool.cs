@@ -1,3 +1,4 @@
+global using PoolDefine = CommonBratalia.PoolDefine;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -21,8 +22,17 @@ namespace CommonBratalia
 		List<GameObject> list = new List<GameObject>();
 
 		readonly Vector3 hideLoc = new Vector3(-99, -99, -99);
+		int checkIndex = 0;
 		#endregion
 
+		/// <summary>
+		/// コンストラクタ(コンテナはparentの子にする)
+		/// </summary>
+		public Pool(Transform parent, PoolDefine.PooledObjType pooledObjType, string parentName)
+		{
+			Init(pooledObjType, 0, -1, parentName);
+			GameObject.Find(parentName).transform.SetParent(parent);
+		}
 
 		/// <summary>
 		/// 初期化
@@ -88,6 +98,20 @@ namespace CommonBratalia
 		}
 
 		/// <summary>
+		/// プールを一つずつ巡回し、使用中のまま隠し位置より下へ落ちたオブジェクトを返す(なければnull)
+		/// </summary>
+		public GameObject GetGameObjFromLocalPool()
+		{
+			if (list.Count == 0)
+			{
+				return null;
+			}
+			checkIndex = (checkIndex + 1) % list.Count;
+			GameObject obj = list[checkIndex];
+			return (obj.activeSelf && obj.transform.position.y < hideLoc.y) ? obj : null;
+		}
+
+		/// <summary>
 		/// プール内のオブジェクトの数を取得
 		/// </summary>
 		/// <returns></returns>
@@ -97,7 +121,7 @@ namespace CommonBratalia
 		}
 	}
 
-	public class PoolDefine
+	namespace PoolDefine
 	{
 		public enum PooledObjType
 		{
@@ -108,6 +132,7 @@ namespace CommonBratalia
 			Product,
 			ProductSmall,
 			Unchi,
+			Egg,
 		}
 	}
 }

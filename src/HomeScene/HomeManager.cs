@@ -108,7 +108,7 @@ namespace HomeScene {
 		}
 		IEnumerator corLoad() {
 
-			QualityManager.Instance.SetTargetFps(60);
+			QualityManager.Instance.SetTargetFps(60, false);
 			HomeTouchManager.Instance.SetPermit(false);
 
 
@@ -447,7 +447,7 @@ namespace HomeScene {
 		//初期化成功したときに、hat。
 		void initSetHatToPen(int itemId, Penguin pen) {
 			int itemNo = ItemDataListManager.Instance.GetNoFromId(itemId);
-			itemPutManager.SetHat(itemId, itemNo, pen);
+			itemPutManager.SetHat(itemId, itemNo, pen, false);
 		}
 		void onBuyItem(int itemNo) {
 			//購入ボタン押したら、homeを表示。homeuiは押させない
@@ -602,7 +602,7 @@ namespace HomeScene {
 
 		//チュートリアルしてるユーザーかどうか
 		bool isConfirmedTutorial() {
-			return SaveManager.Instance.LoadBool("key_player_confirm_tutorial");
+			return SaveManager.Instance.LoadBool("key_player_confirm_tutorial", false);
 		}
 		void onTakeScreenShot() {
 			screenShotManager.TakeScreenShot(tex => {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Common;
-using Billing;
 using System;
 using UniRx;
 using CommonBratalia;

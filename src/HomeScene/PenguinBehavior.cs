@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using HomeSetting;
+using static HomeScene.HomeSetting;
 using UnityEngine.UI;
 using CommonBratalia;
 

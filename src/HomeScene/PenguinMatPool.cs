@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using static PenguinDnaSetting;
+using static HomeScene.PenguinDnaSetting;
 
 namespace HomeScene
 {

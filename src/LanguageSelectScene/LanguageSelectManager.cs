@@ -78,9 +78,6 @@ namespace LanguageSelectScene
             policyUnit.Init();
 
             setup();
-            // This runs at the end of Start, so the scene goes on to SceneHome without waiting for
-            // a click.
-            onButtonConfirm();
         }
 
         private void setup()

@@ -1,0 +1,45 @@
+// Stand-in for Unity's coroutine and yield types (Unity is not available here).
+namespace UnityEngine
+{
+	public partial class YieldInstruction { }
+
+	public sealed partial class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float seconds;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+
+	public sealed partial class WaitForEndOfFrame : YieldInstruction { }
+
+	public partial class AsyncOperation : YieldInstruction
+	{
+		public bool isDone { get; protected internal set; }
+		public float progress => isDone ? 1f : 0f;
+		public bool allowSceneActivation { get; set; } = true;
+		public event System.Action<AsyncOperation> completed;
+		protected internal void Complete()
+		{
+			isDone = true;
+			completed?.Invoke(this);
+		}
+	}
+
+	public abstract partial class CustomYieldInstruction : System.Collections.IEnumerator
+	{
+		public abstract bool keepWaiting { get; }
+		public object Current => null;
+		public bool MoveNext() => keepWaiting;
+		public void Reset() { }
+	}
+
+	public sealed partial class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour owner;
+		internal System.Collections.IEnumerator root;
+		internal readonly System.Collections.Generic.Stack<System.Collections.IEnumerator> stack = new System.Collections.Generic.Stack<System.Collections.IEnumerator>();
+		internal object waitFor;
+		internal float resumeAt;
+		internal int resumeFrame;
+		internal bool done;
+	}
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Example;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	/// <summary>Starts the game as the example does, on a fresh save folder, and keeps what it logs.</summary>
+	public static class Run
+	{
+		public static readonly List<string> Log = new List<string>();
+
+		public static string Start(string saveDir = null, Action beforeLogo = null)
+		{
+			saveDir ??= Directory.CreateTempSubdirectory("penguins").FullName;
+			Log.Clear();
+			UnityEngine.Debug.Output = Log.Add;
+			Host.Start(saveDir);
+			beforeLogo?.Invoke();
+			return saveDir;
+		}
+
+		public static void Wait(float seconds) => Engine.RunSeconds(seconds);
+		/// <summary>The home was loaded, or asked for while it has no builder yet.</summary>
+		public static bool HomeRequested => Scene == "SceneHome" || Log.Any(l => l.Contains("'SceneHome'"));
+		public static string Scene => SceneManager.GetActiveScene().name;
+		public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+	}
+}
