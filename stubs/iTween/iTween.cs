@@ -1,7 +1,8 @@
 // Stand-in for the iTween tweening library (not available here): each call adds an iTween component to the target
 // that eases its scale, position or rotation over the frames with Time.deltaTime, loops when asked, and at the end
 // sends the "oncomplete" message with "oncompleteparams" to the components of "oncompletetarget" (else of the
-// tweened object). Keys are read without regard to case; int and double values (but the parameters) count as float.
+// tweened object). Keys are read without regard to case; int and double values other than
+// oncompleteparams count as float.
 using System.Collections;
 using UnityEngine;
 

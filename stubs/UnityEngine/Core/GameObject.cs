@@ -55,6 +55,8 @@ namespace UnityEngine
 				if (!(transform is RectTransform)) Engine.ReplaceTransform(this);
 				return transform;
 			}
+			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = this;
 			components.Add(c);

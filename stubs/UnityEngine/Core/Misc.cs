@@ -58,5 +58,5 @@ namespace UnityEngine
 	public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
 	public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+	public sealed class RequireComponent : Attribute { public readonly Type m_Type0; public RequireComponent(Type type) { m_Type0 = type; } }
 }

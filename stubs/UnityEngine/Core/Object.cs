@@ -98,7 +98,7 @@ namespace UnityEngine
 			foreach (var comp in src.components)
 			{
 				if (comp is Transform) continue;
-				var nc = go.AddComponent(comp.GetType());
+				var nc = go.components.FirstOrDefault(x => x.GetType() == comp.GetType() && !pairs.Exists(p => p.Item2 == x)) ?? go.AddComponent(comp.GetType());
 				if (nc is Behaviour nb) nb.enabled = ((Behaviour)comp).enabled;
 				map[comp] = nc;
 				pairs.Add((comp, nc));
