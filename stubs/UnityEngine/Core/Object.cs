@@ -140,7 +140,7 @@ namespace UnityEngine
 				return nl;
 			}
 			if (t.IsValueType || !t.IsSerializable) return v;
-			var n = Activator.CreateInstance(t, true);
+			var n = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 			copyFields(v, n, map);
 			return n;
 		}
