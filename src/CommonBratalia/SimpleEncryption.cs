@@ -96,7 +96,7 @@ namespace CommonBratalia
 						using (CryptoStream cryptoStream =
 						 new CryptoStream(memStream, decryptor, CryptoStreamMode.Read))
 						{
-							cryptoStream.Read(dst, 0, dst.Length);
+							cryptoStream.ReadAtLeast(dst, dst.Length, false);
 						}
 					}
 				}

@@ -140,7 +140,8 @@ namespace UnityEngine
 				return nl;
 			}
 			if (t.IsValueType || !t.IsSerializable) return v;
-			var n = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+			var n = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+				? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 			copyFields(v, n, map);
 			return n;
 		}
