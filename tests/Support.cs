@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Example;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -21,9 +22,25 @@ namespace Game.Tests
 			saveDir ??= Directory.CreateTempSubdirectory("penguins").FullName;
 			Log.Clear();
 			UnityEngine.Debug.Output = Log.Add;
+			forgetSingletons();
 			Host.Start(saveDir);
 			beforeLogo?.Invoke();
 			return saveDir;
+		}
+
+		/// <summary>A new run is a new process: the game's singletons start empty.</summary>
+		static void forgetSingletons()
+		{
+			const BindingFlags flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+			foreach (var t in typeof(HomeScene.HomeManager).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+			{
+				var owners = new List<Type> { t };
+				for (var b = t.BaseType; b != null; b = b.BaseType)
+					if (b.IsGenericType && b.GetGenericArguments().Contains(t)) owners.Add(b);
+				foreach (var o in owners)
+					foreach (var f in o.GetFields(flags).Where(f => f.FieldType == t && !f.IsInitOnly && !f.IsLiteral))
+						f.SetValue(null, null);
+			}
 		}
 
 		public static void Wait(float seconds) => Engine.RunSeconds(seconds);

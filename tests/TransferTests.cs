@@ -82,14 +82,14 @@ namespace Game.Tests
 			Run.Wait(1);
 			Assert.Equal("SceneBrataliaLogo", Run.Scene);
 
-			Run.Wait(12);
 			var imported = savedPenguins();
 			Assert.Equal(exported.Select(p => (p.Id, p.Name, p.LikePenId, p.HatePenId, p.PartnerId)),
 				imported.Select(p => (p.Id, p.Name, p.LikePenId, p.HatePenId, p.PartnerId)));
 			// The code keeps colours to 0.01, the body scale to 0.0001 and the rest whole.
 			Assert.All(exported.Zip(imported), p => Assert.All(p.First.DnaFloatList.Zip(p.Second.DnaFloatList),
 				d => Assert.InRange(d.First - d.Second, 0f, 0.01f)));
-			Assert.Equal(Run.Find<Population>().PenguinList.Select(p => p.OwnData.Name).OrderBy(n => n), imported.Select(p => p.Name).OrderBy(n => n));
+			Run.Wait(12);
+			Assert.Subset(Run.Find<Population>().PenguinList.Select(p => p.OwnData.Name).ToHashSet(), imported.Select(p => p.Name).ToHashSet());
 			var hat = ItemDataListManager.Instance.ItemList.Single();
 			Assert.Equal((-1, (int)ItemDataManager.State.Stock), (hat.penId, hat.State));
 			var levels = JsonUtility.FromJson<PopulationLvData>(SaveManager.Instance.LoadString("key_population_lv_table"));

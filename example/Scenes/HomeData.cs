@@ -38,12 +38,13 @@ namespace Example
 			Set(rewards, "List_A", new List<RewardDataBase.RewardParam> { coin(rare, 1, -1), egg(RewardPenDnaBase.Type.Normal_RareA, 20), item(8, 10) });
 			Set(rewards, "List_S", new List<RewardDataBase.RewardParam> { coin(rare, 3, -1), egg(RewardPenDnaBase.Type.Normal_RareS, 30) });
 
-			// Durations are minutes: a child after an hour, an adult after a day, old age after ten days.
-			PenguinDnaElementScrObj dna(string name, Product.ProductType product, Penguin.HiddenType hidden)
+			// Durations are minutes: a child after an hour (the first penguins at once), an adult after a day, old age
+			// after ten days.
+			PenguinDnaElementScrObj dna(string name, Product.ProductType product, Penguin.HiddenType hidden, float toChild = 60f)
 			{
 				var so = ScriptableObject.CreateInstance<PenguinDnaElementScrObj>();
 				so.name = name;
-				so.dnaElement = new PenguinDnaElement(Color.white, Color.white, Color.white, PenguinDnaSetting.ShaderType.Standard, 1f, product, 1, hidden, 60f, 24 * 60f, 10 * 24 * 60f);
+				so.dnaElement = new PenguinDnaElement(Color.white, Color.white, Color.white, PenguinDnaSetting.ShaderType.Standard, 1f, product, 1, hidden, toChild, 24 * 60f, 10 * 24 * 60f);
 				return so;
 			}
 			// Indexed by RewardPenDnaBase.Type: B, A, S.
@@ -57,7 +58,7 @@ namespace Example
 			first.data = new PenguinData(0) { Name = "ペンギン" };
 			var penDataMan = Obj<PenguinDataManager>("PenguinDataManager", root);
 			Set(penDataMan, "firstPenScrObj", first);
-			Set(penDataMan, "firstPenDnaElemScrObj", dna("FirstPenDna", Product.ProductType.Blue, Penguin.HiddenType.First));
+			Set(penDataMan, "firstPenDnaElemScrObj", dna("FirstPenDna", Product.ProductType.Blue, Penguin.HiddenType.First, 0f));
 			Obj<PenguinMatPool>("PenguinMatPool", root);
 			// Indexed by PenguinDnaSetting.ShaderType.
 			Set(Obj<PenguinMatHolder>("PenguinMatHolder", root), "mats", Enum.GetNames(typeof(PenguinDnaSetting.ShaderType))

@@ -15,6 +15,7 @@ namespace Example
 				Engine.RegisterResource(SoundSeDefine.GetResourcePath(se), AudioClip.Create(se.ToString(), 1, 1, 44100, false));
 			foreach (var bgm in new[] { SoundBgmDefine.DayBgm, SoundBgmDefine.NightBgm })
 				Engine.RegisterResource(SoundBgmDefine.GetResourcePath(bgm), AudioClip.Create(bgm, 1, 1, 44100, false));
+			RegisterDialogs();
 			Engine.RegisterScene(SceneName.Logo, Logo);
 			Engine.RegisterScene(SceneName.LanguageSelect, LanguageSelect);
 			Engine.RegisterScene(SceneName.Policy, Policy);

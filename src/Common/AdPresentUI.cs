@@ -118,7 +118,6 @@ namespace Common
         
 
         public void SetInteractable(bool isInteractable) {
-            isInteractable = true;
             button.interactable = isInteractable;
 
             setEnablePresentImage(isInteractable);

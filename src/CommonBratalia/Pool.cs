@@ -132,7 +132,8 @@ namespace CommonBratalia
 			Product,
 			ProductSmall,
 			Unchi,
-			Egg,
+			// 卵はPenguin01の姿
+			Egg = Penguin01,
 		}
 	}
 }

@@ -93,6 +93,8 @@ public class CreditManager : SceneBase {
         // Unloading is deferred into the fade-out callback so the scene disappears behind a closed
         // fade, then the screen fades back in over whatever lies beneath.
         Action reserve = () => {
+            // corInit loads the policy scene on every opening, so it goes with the credits.
+            SceneLoader.Instance.UnloadAddSceneAsync ("ScenePolicy");
             SceneLoader.Instance.UnloadAddSceneAsync (
                 "SceneCredit",
                 () => {

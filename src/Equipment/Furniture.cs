@@ -175,12 +175,12 @@ public class Furniture : MonoBehaviour {
         return Physics.CheckCapsule (
             colTran.TransformPoint (capsuleCollider.center - Vector3.up * capsuleCollider.height / 2),
             colTran.TransformPoint (capsuleCollider.center + Vector3.up * capsuleCollider.height / 2),
-            capsuleCollider.radius, layermask);
+            capsuleCollider.radius, layermask, QueryTriggerInteraction.Ignore);
     }
 
     private bool checkSphere (int layermask) {
         return Physics.CheckSphere (colTran.TransformPoint (sphereCollider.center),
-            sphereCollider.radius, layermask);
+            sphereCollider.radius, layermask, QueryTriggerInteraction.Ignore);
     }
 
 }

@@ -21,8 +21,8 @@ namespace HomeScene
             touchmanager.cbLongTouchEnd = OnEndAttract;
         }
 
-        public void OnBeginAttract(Vector3 pos) { attractor.MoveBegin(pos); }
+        public void OnBeginAttract(Vector3 pos) { attractor.MoveBegin(pos); attractor.RenderEnable(true); }
         public void OnMoveAttract(Vector3 pos) { attractor.Move(pos); }
-        public void OnEndAttract() { attractor.MoveEnd(); }
+        public void OnEndAttract() { attractor.MoveEnd(); attractor.RenderEnable(false); }
     }
 }

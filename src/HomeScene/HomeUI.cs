@@ -102,8 +102,6 @@ namespace HomeScene
 
             this.infoButton.onClick.AddListener(()=>{
                 SoundManager.Instance.PlaySe( SoundSeDefine.SE.PonConfirm);
-                // Hides the whole parent group of the info button, not just the button itself.
-                this.infoButton.transform.parent.gameObject.SetActive(false);
                 this.cbCreditBtn.Invoke();
             });
 

@@ -155,6 +155,8 @@ namespace HomeScene
 
         private void readyPutHat() {
             itemPutUI.Setup(Mode.Hat);
+            // A refused furniture placement that was cancelled leaves the decide button disabled.
+            itemPutUI.SetInteractableDecideBtn(true);
             itemPutUI.SetActive(true);
             setCursor(true);
         }

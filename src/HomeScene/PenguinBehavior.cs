@@ -902,7 +902,16 @@ namespace HomeScene
                                                             {
                                                                 if (this.curBehaviorType == BehaviorType.Stop)
                                                                 {
-                                                                    doNormalBehavior();
+                                                                    // 他のペンギンに興味を持ったら近づいて繁殖
+                                                                    awareOther();
+                                                                    if (this.curBehaviorType == BehaviorType.AwareOther)
+                                                                    {
+                                                                        moveToTarget(BehaviorType.MoveToOther);
+                                                                    }
+                                                                    else
+                                                                    {
+                                                                        doNormalBehavior();
+                                                                    }
                                                                 }
                                                                 else
                                                                 {
