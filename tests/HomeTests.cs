@@ -88,6 +88,38 @@ namespace Game.Tests
 			Assert.Equal(3, loginCount());
 		}
 
+		[Fact]
+		public void RestoredPenguinsKeepTheirLinksToLivingPenguinsAndDropTheOthers()
+		{
+			var a = pen(0);
+			(a.LikePenId, a.HatePenId, a.PartnerId) = (1, 7, 1);
+			start(before: () => population(a, pen(1)));
+			a = saved().Single(p => p.Id == 0);
+			Assert.Equal((1, -1, 1), (a.LikePenId, a.HatePenId, a.PartnerId));
+		}
+
+		[Fact]
+		public void APoolReusesAFreedObjectAndGivesNoneBeyondItsCap()
+		{
+			start();
+			var pool = Run.Find<PoolManager>();
+			var meals = new List<GameObject>();
+			for (GameObject m; (m = pool.GetPooledObject(PoolType.Meal)) != null; m.SetActive(true)) meals.Add(m);
+			Assert.Equal(20, meals.Count);
+			meals[3].SetActive(false);
+			Assert.Same(meals[3], pool.GetPooledObject(PoolType.Meal));
+		}
+
+		[Fact]
+		public void SavedTimesKeepTheMinuteAndDifferencesCountToNow()
+		{
+			var tm = TimeManager.Instance;
+			Assert.Equal(new DateTime(2026, 12, 13, 9, 41, 0), tm.ToDateTime(tm.ToStringForSave(new DateTime(2026, 12, 13, 9, 41, 59))));
+			var past = tm.Now().AddMinutes(-(2 * 24 * 60 + 90));
+			Assert.Equal((2 * 24 * 60 + 90, 2), (tm.DiffMinutes(past), tm.DiffDays(past)));
+			Assert.InRange(tm.DiffSeconds(tm.Now().AddSeconds(-30)), 30f, 31f);
+		}
+
 		[Theory]
 		[InlineData(10, 0, 0, 0, 0)]
 		[InlineData(30, 1, 0, 2, 10)]

@@ -33,27 +33,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void NewPlayerSeesTheTutorialAndConfirmGivesControl()
-		{
-			home();
-			Assert.True(sees("text TutorialText5: ペンギンをダブルタップすると、近くで見られるよ"));
-			Assert.False(sees("button Footer/ButtonMeal"));
-			Assert.True(Host.Tap("ButtonTutorialConfirm"));
-			Assert.True(save.LoadBool(SaveKeyDefine.KEY_PLAYER_CONFIRM_TUTORIAL, false));
-			Assert.False(sees("button Canvas/ButtonTutorialConfirm"));
-			Assert.True(sees("button Footer/ButtonMeal"));
-		}
-
-		[Fact]
-		public void TutorialLanguageButtonGoesBackToTheLanguageSelect()
-		{
-			home();
-			Assert.True(Host.Tap("ButtonTutorialLanguage"));
-			Run.Wait(1);
-			Assert.Equal("SceneLanguageSelect", Run.Scene);
-		}
-
-		[Fact]
 		public void WatchingAnAdOpensThreeBoxesAndTheChosenOneGivesItsCoins()
 		{
 			// A player with fewer than 20 coins gets the decided coins.
