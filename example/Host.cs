@@ -95,7 +95,8 @@ namespace Example
 			Engine.RunFrames(2);
 		}
 
-		/// <summary>What a player sees: the fade, texts, buttons, input fields and tagged world objects.</summary>
+		/// <summary>What a player sees: the fade, texts, buttons, input fields and tagged world objects (where their
+		/// colliders are).</summary>
 		public static List<string> Screen()
 		{
 			var lines = new List<string>();
@@ -111,7 +112,8 @@ namespace Example
 				string at = "";
 				if (cam != null)
 				{
-					var s = cam.WorldToScreenPoint(g.transform.position);
+					var col = g.GetComponent<Collider>();
+					var s = cam.WorldToScreenPoint(col != null ? col.bounds.center : g.transform.position);
 					at = $" at {s.x:0} {s.y:0}";
 				}
 				lines.Add($"object {g.tag} {g.name}{at}");

@@ -33,7 +33,7 @@ namespace Example
 			Set(rewards, "loginBonusConfirm", coin(rare, 1));
 			Set(rewards, "loginBonusWatchAd", coin(rare, 3));
 			Set(rewards, "reviewReward", item(8));
-			Set(rewards, "ssShareReward", coin(rare, 1));
+			Set(rewards, "ssShareReward", coin(rare, 3));
 			Set(rewards, "List_B", new List<RewardDataBase.RewardParam> { coin(normal, 30, -1), egg(RewardPenDnaBase.Type.Normal_RareB, 20), item(1, 10) });
 			Set(rewards, "List_A", new List<RewardDataBase.RewardParam> { coin(rare, 1, -1), egg(RewardPenDnaBase.Type.Normal_RareA, 20), item(8, 10) });
 			Set(rewards, "List_S", new List<RewardDataBase.RewardParam> { coin(rare, 3, -1), egg(RewardPenDnaBase.Type.Normal_RareS, 30) });
