@@ -246,7 +246,6 @@ namespace HomeScene
         void onCrossover(Penguin parentPen, PenguinDnaElement dnaElement)
         {
             var penData = penDataMan.CreatePenguinData(getNewId(), dnaElement);
-            penData.IsMale = RandomManager.Instance.IntRandomRange(0, 2) == 0;
 
             var pos = parentPen.transform.position - parentPen.BodyRotation * Vector3.forward * DistLayEgg;
             pos.y = AppearHeight;

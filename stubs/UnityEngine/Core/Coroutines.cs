@@ -14,28 +14,15 @@ namespace UnityEngine
 	public partial class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; protected internal set; }
-		public float progress => isDone ? 1f : 0f;
-		public bool allowSceneActivation { get; set; } = true;
-		public event System.Action<AsyncOperation> completed;
 		protected internal void Complete()
 		{
 			isDone = true;
-			completed?.Invoke(this);
 		}
-	}
-
-	public abstract partial class CustomYieldInstruction : System.Collections.IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current => null;
-		public bool MoveNext() => keepWaiting;
-		public void Reset() { }
 	}
 
 	public sealed partial class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal System.Collections.IEnumerator root;
 		internal readonly System.Collections.Generic.Stack<System.Collections.IEnumerator> stack = new System.Collections.Generic.Stack<System.Collections.IEnumerator>();
 		internal object waitFor;
 		internal float resumeAt;

@@ -34,8 +34,6 @@ namespace UnityEngine
 
 		/// <summary>Raised each frame before the Update pass (physics steps here).</summary>
 		public static event Action BeforeUpdate;
-		/// <summary>Raised each frame after LateUpdate and the end of the frame.</summary>
-		public static event Action AfterUpdate;
 
 		public static IEnumerable<GameObject> AllGameObjects => live.Where(g => !g.destroyed).ToArray();
 
@@ -102,7 +100,6 @@ namespace UnityEngine
 				if (op.unload) unloadScene(op.name); else loadScene(op.name, op.additive);
 				op.op.Complete();
 			}
-			AfterUpdate?.Invoke();
 		}
 		#endregion
 
@@ -307,7 +304,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var co = new Coroutine { owner = owner, root = routine };
+			var co = new Coroutine { owner = owner };
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			stepCoroutine(co);
@@ -315,8 +312,6 @@ namespace UnityEngine
 		}
 
 		internal static void StopCoroutine(Coroutine co) { if (co != null) { co.done = true; coroutines.Remove(co); } }
-		internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine) =>
-			StopCoroutine(coroutines.FirstOrDefault(c => c.owner == owner && c.root == routine));
 		internal static void StopAllCoroutines(MonoBehaviour owner)
 		{
 			foreach (var co in coroutines.Where(c => ReferenceEquals(c.owner, owner)).ToArray()) StopCoroutine(co);
@@ -363,12 +358,6 @@ namespace UnityEngine
 				}
 				if (ready) stepCoroutine(co);
 			}
-		}
-
-		internal static IEnumerator InvokeLater(MonoBehaviour mb, string method, float time)
-		{
-			yield return new WaitForSeconds(time);
-			SendMessageToComponent(mb, method, null);
 		}
 		#endregion
 

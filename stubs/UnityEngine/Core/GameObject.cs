@@ -18,10 +18,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
-		public GameObject(string name, params Type[] types) : this(name, false)
-		{
-			foreach (var t in types) AddComponent(t);
-		}
 		internal GameObject(string name, bool rect)
 		{
 			this.name = name;
@@ -32,11 +28,8 @@ namespace UnityEngine
 		}
 
 		public Transform transform => (Transform)components[0];
-		public Scene scene => sceneRef;
-		public GameObject gameObject => this;
 		public bool activeSelf => active;
 		public bool activeInHierarchy => active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-		public bool CompareTag(string t) => tag == t;
 
 		public void SetActive(bool value)
 		{
@@ -102,8 +95,6 @@ namespace UnityEngine
 			}
 			return Engine.AllGameObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
-		public static GameObject FindWithTag(string tag) => Engine.AllGameObjects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.AllGameObjects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 	}
 
 	public partial class Component : Object
@@ -114,7 +105,6 @@ namespace UnityEngine
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public bool CompareTag(string t) => gameObject.tag == t;
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public Component GetComponent(Type t) => gameObject.GetComponent(t);
 		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
@@ -142,11 +132,6 @@ namespace UnityEngine
 	{
 		public Coroutine StartCoroutine(System.Collections.IEnumerator routine) => Engine.StartCoroutine(this, routine);
 		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(routine);
-		public void StopCoroutine(System.Collections.IEnumerator routine) => Engine.StopCoroutine(this, routine);
-		public void StopAllCoroutines() => Engine.StopAllCoroutines(this);
-		public void Invoke(string method, float time) =>
-			StartCoroutine(Engine.InvokeLater(this, method, time));
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public partial class ScriptableObject : Object
@@ -158,6 +143,5 @@ namespace UnityEngine
 	{
 		public TextAsset(string text) { this.text = text; }
 		public string text { get; }
-		public override string ToString() => text;
 	}
 }

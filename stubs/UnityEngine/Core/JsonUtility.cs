@@ -31,11 +31,6 @@ namespace UnityEngine
 			readInto(doc.RootElement, o);
 			return o;
 		}
-		public static void FromJsonOverwrite(string json, object target)
-		{
-			using var doc = JsonDocument.Parse(json);
-			readInto(doc.RootElement, target);
-		}
 
 		static bool serializable(Type t) => t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsArray || isList(t) || t.IsSerializable;
 		static bool isList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);

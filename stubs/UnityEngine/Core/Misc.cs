@@ -9,7 +9,6 @@ namespace UnityEngine
 		public const float FrameSeconds = 1f / 60f;
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime => FrameSeconds;
 		public static float unscaledTime { get; internal set; }
 		public static int frameCount { get; internal set; }
 		public static float realtimeSinceStartup => unscaledTime;
@@ -22,15 +21,11 @@ namespace UnityEngine
 		/// <summary>Where the lines go; the host or a test may replace it.</summary>
 		public static Action<string> Output = Console.WriteLine;
 		public static void Log(object message) => Output(Convert.ToString(message));
-		public static void Log(object message, Object context) => Log(message);
 		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
 		public static void LogWarning(object message) => Output("[Warning] " + message);
-		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogError(object message) => Output("[Error] " + message);
-		public static void LogError(object message, Object context) => LogError(message);
 		public static void LogException(Exception e) => Output("[Exception] " + e);
 		public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) LogError("Assertion failed: " + message); }
 	}
 
 	public static partial class Application
@@ -38,11 +33,7 @@ namespace UnityEngine
 		/// <summary>The save folder; the host sets it.</summary>
 		public static string persistentDataPath { get; set; } = System.IO.Path.Combine(Environment.CurrentDirectory, "save");
 		public static string version { get; set; } = "1.0.0";
-		public static bool isPlaying => true;
-		public static RuntimePlatform platform => RuntimePlatform.Android;
 	}
-
-	public enum RuntimePlatform { Android, IPhonePlayer }
 
 	public static partial class Screen
 	{
@@ -54,9 +45,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public class PropertyAttribute : Attribute { }
 	public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
 	public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-	public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-	public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-	public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
+	public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute(float height) { } }
+	public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute { public readonly Type m_Type0; public RequireComponent(Type type) { m_Type0 = type; } }
 }

@@ -34,8 +34,6 @@ namespace UnityEngine
 		public override int GetHashCode() => instanceId;
 
 		public static void Destroy(Object obj) => Engine.Destroy(obj, 0f);
-		public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
-		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object obj) => Engine.DontDestroyOnLoad(obj);
 
 		public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
@@ -45,21 +43,14 @@ namespace UnityEngine
 				.Where(c => type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)).Cast<Object>().ToArray();
 		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 
-		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null, null, false);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, null, null, false);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-			(T)Cloner.Clone(original, parent, null, null, worldPositionStays);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-			(T)Cloner.Clone(original, null, position, rotation, true);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-			(T)Cloner.Clone(original, parent, position, rotation, true);
-		public static Object Instantiate(Object original) => Cloner.Clone(original, null, null, null, false);
+		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
+		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent);
 	}
 
 	/// <summary>Deep copy of serialized state, with references into the copied hierarchy pointing at the copy.</summary>
 	static class Cloner
 	{
-		public static Object Clone(Object original, Transform parent, Vector3? pos, Quaternion? rot, bool worldStays)
+		public static Object Clone(Object original, Transform parent)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			if (original is ScriptableObject so)
@@ -79,7 +70,6 @@ namespace UnityEngine
 				dst.name = srcGo.name + "(Clone)";
 				foreach (var (s, d) in pairs) copyFields(s, d, map);
 				if (parent != null) dst.transform.SetParent(parent, false);
-				if (pos.HasValue) { dst.transform.position = pos.Value; dst.transform.rotation = rot.Value; }
 			}
 			return original is Component oc ? map[oc] : dst;
 		}

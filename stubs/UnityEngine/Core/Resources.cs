@@ -23,7 +23,6 @@ namespace UnityEngine
 			return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
 		}
 		public static T Load<T>(string path) where T : Object => Load(path) as T;
-		public static Object Load(string path, Type type) { var o = Load(path); return type.IsInstanceOfType(o) ? o : null; }
 	}
 
 	public static partial class PlayerPrefs
@@ -53,7 +52,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue = "") =>
 			data.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
 		public static bool HasKey(string key) => data.ContainsKey(key);
-		public static void DeleteKey(string key) => data.Remove(key);
 		public static void DeleteAll() => data.Clear();
 		public static void Save()
 		{

@@ -12,7 +12,6 @@ namespace UnityEngine.SceneManagement
 		public string name { get; }
 		internal Scene(int handle, string name) { this.handle = handle; this.name = name; }
 		public bool IsValid() => name != null;
-		public bool isLoaded => Engine.loadedScenes.Contains(this);
 		public GameObject[] GetRootGameObjects() => Engine.RootsOf(this);
 		public static bool operator ==(Scene a, Scene b) => a.handle == b.handle && a.name == b.name;
 		public static bool operator !=(Scene a, Scene b) => !(a == b);
@@ -24,11 +23,9 @@ namespace UnityEngine.SceneManagement
 	{
 		public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
 		public static void LoadScene(string sceneName, LoadSceneMode mode) => Engine.QueueScene(sceneName, mode == LoadSceneMode.Additive, false);
-		public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => Engine.QueueScene(sceneName, mode == LoadSceneMode.Additive, false);
 		public static AsyncOperation UnloadSceneAsync(string sceneName) => Engine.QueueScene(sceneName, false, true);
 		public static Scene GetSceneByName(string name) => Engine.loadedScenes.FirstOrDefault(s => s.name == name);
 		public static Scene GetActiveScene() => Engine.activeScene;
-		public static int sceneCount => Engine.loadedScenes.Count;
 	}
 }

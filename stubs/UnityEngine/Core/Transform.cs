@@ -18,17 +18,10 @@ namespace UnityEngine
 		public Vector3 localPosition { get => localPos; set => localPos = value; }
 		public Quaternion localRotation { get => localRot; set => localRot = value; }
 		public Vector3 localScale { get => localScl; set => localScl = value; }
-		public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
 
 		public Transform parent { get => parentT; set => SetParent(value); }
 		public Transform root => parentT == null ? this : parentT.root;
-		public int childCount => children.Count;
-		public Transform GetChild(int i) => children[i];
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-		public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
-		public void SetAsLastSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Add(this); } }
-		public void SetAsFirstSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Insert(0, this); } }
-		public void SetSiblingIndex(int i) { if (parentT != null) { parentT.children.Remove(this); parentT.children.Insert(Mathf.Clamp(i, 0, parentT.children.Count), this); } }
 
 		public Vector3 position
 		{
@@ -43,8 +36,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => parentT == null ? localScl : Vector3.Scale(parentT.lossyScale, localScl);
 		public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
 
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -52,8 +43,6 @@ namespace UnityEngine
 			Vector3 s = lossyScale, v = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(s.x != 0 ? v.x / s.x : 0, s.y != 0 ? v.y / s.y : 0, s.z != 0 ? v.z / s.z : 0);
 		}
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
 		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -74,24 +63,12 @@ namespace UnityEngine
 		}
 		public void SetPositionAndRotation(Vector3 pos, Quaternion rot) { position = pos; rotation = rot; }
 
-		public void Translate(Vector3 d) => Translate(d, Space.Self);
 		public void Translate(Vector3 d, Space space) => position += space == Space.Self ? rotation * d : d;
-		public void Rotate(Vector3 euler) => Rotate(euler, Space.Self);
 		public void Rotate(Vector3 euler, Space space)
 		{
 			var q = Quaternion.Euler(euler);
 			if (space == Space.Self) localRotation = localRotation * q; else rotation = q * rotation;
 		}
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-		public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			var q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-		public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
 		public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
@@ -112,12 +89,6 @@ namespace UnityEngine
 			}
 			return cur;
 		}
-		public bool IsChildOf(Transform p)
-		{
-			for (var t = this; t != null; t = t.parentT) if (t == p) return true;
-			return false;
-		}
-		public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
 	}
 
 	public sealed partial class RectTransform : Transform

@@ -21,7 +21,6 @@ namespace UnityEngine
 		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
 		public Collider collider { get; internal set; }
-		public Transform transform => collider != null ? collider.transform : null;
 	}
 
 	public class Collision
@@ -31,7 +30,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody => collider.attachedRigidbody;
 		/// <summary>The other body's object, or the other collider's when it has no body, as in Unity.</summary>
 		public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
-		public Transform transform => gameObject.transform;
 	}
 
 	public struct LayerMask
