@@ -20,18 +20,6 @@ namespace Game.Tests
 		static bool sees(string line) => Host.Screen().Contains(line);
 		const string ShareKey = "key_player_ss_share_bonus_get_datetime";
 
-		/// <summary>Runs with the local clock at that hour (TZ set to a fixed zone from the current UTC hour).</summary>
-		static void atHour(int hour, Action run)
-		{
-			var old = Environment.GetEnvironmentVariable("TZ");
-			int o = ((hour - DateTime.UtcNow.Hour) % 24 + 24) % 24;
-			if (o > 12) o -= 24;
-			Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (o > 0 ? "-" : "+") + Math.Abs(o));
-			TimeZoneInfo.ClearCachedData();
-			try { run(); }
-			finally { Environment.SetEnvironmentVariable("TZ", old); TimeZoneInfo.ClearCachedData(); }
-		}
-
 		/// <summary>The home with control given, the day's login bonus already taken.</summary>
 		static string home(Action before = null)
 		{
@@ -98,7 +86,7 @@ namespace Game.Tests
 		public void AtNightTheEffectButtonTurnsTheSavedEffectOffAndOnAndByDaySnowFalls(int hour)
 		{
 			bool night = hour == 23;
-			atHour(hour, () =>
+			Run.AtHour(hour, () =>
 			{
 				home(() => save.SaveBool("key_post_effect", true));
 				var effect = Run.Find<PostProcessingBehaviour>();
@@ -134,7 +122,7 @@ namespace Game.Tests
 			// The season is the one of today's date; the hour is set by the zone.
 			(bool day, bool summer, int hour) seen = default;
 			while (seen.hour != hour)
-				atHour(hour, () => seen = (OneDayTimeManager.Instance.IsDay(), DateTime.Now.Month is >= 4 and <= 9, DateTime.Now.Hour));
+				Run.AtHour(hour, () => seen = (OneDayTimeManager.Instance.IsDay(), DateTime.Now.Month is >= 4 and <= 9, DateTime.Now.Hour));
 			Assert.Equal(seen.summer ? summerDay : winterDay, seen.day);
 		}
 	}

@@ -297,12 +297,15 @@ namespace Game.Tests
 			Assert.Contains(2, saved().Select(p => p.Id));
 		}
 
-		[Fact]
-		public void FullPenguinsFallAsleep()
+		[Theory]
+		[InlineData(1, 12, true)]
+		[InlineData(60, 23, true)]
+		[InlineData(60, 12, false)]
+		public void PenguinsSleepWhenFullOrAtNight(double fed, int hour, bool sleeps) => Run.AtHour(hour, () =>
 		{
-			home(() => population(pen(0, fed: 1), pen(1, fed: 1), pen(2, fed: 1)));
-			Assert.True(waitFor(() => pens.Any(p => p.CurBehaviorType == PenguinBehavior.BehaviorType.Sleep), 60));
-		}
+			home(() => population(pen(0, fed: fed), pen(1, fed: fed), pen(2, fed: fed)));
+			Assert.Equal(sleeps, waitFor(() => pens.Any(p => p.CurBehaviorType == PenguinBehavior.BehaviorType.Sleep), 60));
+		});
 
 		[Fact]
 		public void LongPressOnTheGroundShowsTheAttractorAndPenguinsGather()

@@ -43,6 +43,18 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Runs with the local clock at that hour (TZ set to a fixed zone from the current UTC hour).</summary>
+		public static void AtHour(int hour, Action run)
+		{
+			var old = Environment.GetEnvironmentVariable("TZ");
+			int o = ((hour - DateTime.UtcNow.Hour) % 24 + 24) % 24;
+			if (o > 12) o -= 24;
+			Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (o > 0 ? "-" : "+") + Math.Abs(o));
+			TimeZoneInfo.ClearCachedData();
+			try { run(); }
+			finally { Environment.SetEnvironmentVariable("TZ", old); TimeZoneInfo.ClearCachedData(); }
+		}
+
 		public static void Wait(float seconds) => Engine.RunSeconds(seconds);
 		/// <summary>The home was loaded, or asked for while it has no builder yet.</summary>
 		public static bool HomeRequested => Scene == "SceneHome" || Log.Any(l => l.Contains("'SceneHome'"));
