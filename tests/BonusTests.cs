@@ -14,7 +14,6 @@ namespace Game.Tests
 		static SaveManager save => SaveManager.Instance;
 		static TimeManager time => TimeManager.Instance;
 		static string at(DateTime t) => time.ToStringForSave(t);
-		static bool sees(string line) => Host.Screen().Contains(line);
 		static int rareCoins() => save.LoadInt(SaveKeyDefine.KEY_RARE_MONEY, 0);
 		const string ReviewButton = "button ReviewRewardUI/ButtonReviewReward";
 
@@ -43,17 +42,17 @@ namespace Game.Tests
 		public void TheBonusDialogGivesTheLargerBonusForAnAdAndNotAgainThatDay()
 		{
 			var dir = home();
-			Assert.True(sees("text DialogText: " + IngameTextManager.Instance.Dialog.LoginBonus.Main));
+			Assert.True(Run.Sees("text DialogText: " + IngameTextManager.Instance.Dialog.LoginBonus.Main));
 			Assert.False(Host.Tap("ButtonShop"));
 			Assert.True(Host.Tap("ButtonDialogRight"));
 			Run.Wait(3.5f);
-			Assert.True(sees("text ImageDialogText: x3"));
+			Assert.True(Run.Sees("text ImageDialogText: x3"));
 			Assert.Equal(3, rareCoins());
 			Assert.Equal(time.Now().Date, time.ToDateTime(save.LoadString(SaveKeyDefine.KEY_PLAYER_LOGIN_BONUS_GET_DATETIME)).Date);
 			Run.Wait(3);
 			Assert.True(Host.Tap("ButtonShop"));
 			home(dir);
-			Assert.False(sees("button Canvas/ButtonDialogLeft"));
+			Assert.False(Run.Sees("button Canvas/ButtonDialogLeft"));
 		}
 
 		[Theory]
@@ -91,11 +90,11 @@ namespace Game.Tests
 		{
 			home(before: logins(9));
 			Assert.True(Host.Tap("ButtonReviewReward"));
-			Assert.False(sees(ReviewButton));
+			Assert.False(Run.Sees(ReviewButton));
 			Assert.True(Host.Tap("ButtonDialogCenter"));
 			Run.Wait(0.5f);
 			Assert.Contains("[OpenURL] market://details?id=jp.example.penguins", Run.Log);
-			Assert.True(sees("text ImageDialogText: " + ItemDataBase.Instance.GetItemParam(8).name));
+			Assert.True(Run.Sees("text ImageDialogText: " + ItemDataBase.Instance.GetItemParam(8).name));
 			Assert.Contains("\"No\":8", save.LoadString(SaveKeyDefine.KEY_ITEM_LIST));
 			Assert.True(save.LoadBool(SaveKeyDefine.KEY_PLAYER_REVIEW_REWARD_GET, false));
 		}
@@ -106,7 +105,7 @@ namespace Game.Tests
 		public void TheReviewButtonStaysAwayBeforeTheTenthLoginAndOnceTheRewardIsTaken(int before, bool received)
 		{
 			home(before: logins(before, received));
-			Assert.False(sees(ReviewButton));
+			Assert.False(Run.Sees(ReviewButton));
 		}
 
 		[Fact]
@@ -119,9 +118,9 @@ namespace Game.Tests
 			Assert.InRange((due - time.Now()).TotalMinutes, 3 * 1440 - 2, 3 * 1440);
 			Assert.DoesNotContain("\"No\":8", save.LoadString(SaveKeyDefine.KEY_ITEM_LIST));
 			home(dir);
-			Assert.False(sees(ReviewButton));
+			Assert.False(Run.Sees(ReviewButton));
 			home(dir, () => save.SaveString(SaveKeyDefine.KEY_REVIEW_REWARD_DISPLAY_DATETIME, at(time.Now().AddMinutes(-1))));
-			Assert.True(sees(ReviewButton));
+			Assert.True(Run.Sees(ReviewButton));
 		}
 	}
 }

@@ -17,7 +17,6 @@ namespace Game.Tests
 	public class EffectTests
 	{
 		static SaveManager save => SaveManager.Instance;
-		static bool sees(string line) => Host.Screen().Contains(line);
 		const string ShareKey = "key_player_ss_share_bonus_get_datetime";
 
 		/// <summary>The home with control given, the day's login bonus already taken.</summary>
@@ -51,7 +50,7 @@ namespace Game.Tests
 			Run.Wait(4);
 			var png = File.ReadAllBytes(Path.Combine(dir, "ssdevice.png"));
 			Assert.Equal((675, 675), (png[19] + png[18] * 256, png[23] + png[22] * 256));
-			Assert.True(sees("text DialogText: シェアすると<sprite=\"coin02ui\" index=0>が3枚もらえるよ！"));
+			Assert.True(Run.Sees("text DialogText: シェアすると<sprite=\"coin02ui\" index=0>が3枚もらえるよ！"));
 
 			Assert.True(Host.Tap(share ? "ButtonDialogCenter" : "ButtonDialogClose"));
 			Assert.Equal(share, Run.Log.Any(l => l.StartsWith($"[Share sheet] text: わたしの流氷には{Run.Find<Population>().PenguinCount}羽のペンギンがいるよ！") && l.EndsWith("image: " + Path.Combine(dir, "ssdevice.png"))));
@@ -60,7 +59,7 @@ namespace Game.Tests
 			Assert.Equal(share ? before + SingletonMonoBehaviour<RewardDataBase>.Instance.GetSSShareReward().count : before, rare());
 			Assert.Equal(share, save.HasKey(ShareKey));
 			Assert.Equal(!share, Engine.AllGameObjects.First(g => g.name == "CameraAttention").activeSelf);
-			Assert.True(sees("button CameraGroup/ButtonCamera"));
+			Assert.True(Run.Sees("button CameraGroup/ButtonCamera"));
 		}
 
 		[Fact]
@@ -91,7 +90,7 @@ namespace Game.Tests
 				home(() => save.SaveBool("key_post_effect", true));
 				var effect = Run.Find<PostProcessingBehaviour>();
 				Assert.Contains(night ? "[Audio] penBgm02" : "[Audio] penBgm01", Run.Log);
-				Assert.Equal(night, sees("button HomeUI/ButtonPostEffect"));
+				Assert.Equal(night, Run.Sees("button HomeUI/ButtonPostEffect"));
 				var snow = Run.Find<WorldSnow>().transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList();
 				Assert.Equal(night ? 0 : 60, snow.Count);
 				if (!night)

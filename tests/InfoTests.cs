@@ -13,7 +13,6 @@ namespace Game.Tests
 	public class InfoTests
 	{
 		static SaveManager save => SaveManager.Instance;
-		static bool sees(string line) => Host.Screen().Contains(line);
 		static DateTime lastView() => TimeManager.Instance.ToDateTime(save.LoadString(SaveKeyDefine.KEY_AD_REWARD_LAST_GET_DATE));
 
 		/// <summary>A player who set the language starts; atHome runs once the home scene is built, before it sets up.</summary>
@@ -40,12 +39,12 @@ namespace Game.Tests
 			Assert.True(Host.Tap("ButtonAdPresent"));
 			Assert.True(Host.Tap("ButtonDialogCenter"));
 			Run.Wait(3.5f);
-			Assert.True(new[] { "PresentLeft", "PresentCenter", "PresentRight" }.All(b => sees("button Canvas/" + b)));
+			Assert.True(new[] { "PresentLeft", "PresentCenter", "PresentRight" }.All(b => Run.Sees("button Canvas/" + b)));
 			Assert.True(Host.Tap("PresentCenter"));
 			Assert.False(Host.Tap("PresentLeft"));
 			Run.Wait(3.5f);
-			Assert.False(sees("button Canvas/PresentCenter (disabled)"));
-			Assert.True(sees("text ImageDialogText: x30"));
+			Assert.False(Run.Sees("button Canvas/PresentCenter (disabled)"));
+			Assert.True(Run.Sees("text ImageDialogText: x30"));
 			Assert.Equal(40, MoneyManager.Instance.CurrNormalMoney.Value);
 			Assert.Equal(1, save.LoadInt(SaveKeyDefine.KEY_AD_REWARD_GET_COUNT_ONEDAY, 0));
 		}
@@ -60,7 +59,7 @@ namespace Game.Tests
 			present.SetActive(true);
 			Assert.True(Host.Tap("PresentRight"));
 			Run.Wait(3.5f);
-			Assert.True(sees("text ImageDialogText: " + IngameTextManager.Instance.Dialog.Egg));
+			Assert.True(Run.Sees("text ImageDialogText: " + IngameTextManager.Instance.Dialog.Egg));
 			Run.Wait(3);
 			Assert.True(Run.Find<Population>().PenguinCount > before);
 		}
@@ -75,7 +74,7 @@ namespace Game.Tests
 				save.SaveInt(SaveKeyDefine.KEY_AD_REWARD_GET_COUNT_ONEDAY, viewsToday);
 				save.SaveString(SaveKeyDefine.KEY_AD_REWARD_LAST_GET_DATE, TimeManager.Instance.ToStringForSave(TimeManager.Instance.Now()));
 			});
-			Assert.Equal(shown, sees("button AdPresentUI/ButtonAdPresent (disabled)"));
+			Assert.Equal(shown, Run.Sees("button AdPresentUI/ButtonAdPresent (disabled)"));
 			Assert.Equal(shown, Host.Screen().Any(l => l.StartsWith("text TimeText: 00 1")));
 			Assert.False(Host.Tap("ButtonAdPresent"));
 		}
@@ -125,12 +124,12 @@ namespace Game.Tests
 		{
 			control(() => save.SaveInt("key_setting_language", (int)IngameTextManager.Language.English), () => eventDays(-1, 1));
 			Assert.True(Host.Tap("ButtonEventBanner"));
-			Assert.True(sees("text EventTitle: Winter event"));
-			Assert.False(sees("button Footer/ButtonMeal"));
+			Assert.True(Run.Sees("text EventTitle: Winter event"));
+			Assert.False(Run.Sees("button Footer/ButtonMeal"));
 			Assert.True(Host.Tap("ButtonEventCover"));
-			Assert.False(sees("text EventTitle: Winter event"));
-			Assert.True(sees("button Canvas/ButtonEventBanner"));
-			Assert.True(sees("button Footer/ButtonMeal"));
+			Assert.False(Run.Sees("text EventTitle: Winter event"));
+			Assert.True(Run.Sees("button Canvas/ButtonEventBanner"));
+			Assert.True(Run.Sees("button Footer/ButtonMeal"));
 		}
 
 		[Theory]
@@ -141,7 +140,7 @@ namespace Game.Tests
 			control(atHome: () => eventDays(fromDays, toDays));
 			Assert.Contains("アンロード: SceneEventNotice", Run.Log);
 			Assert.Null(Run.Find<EventNotice.EventNoticeManager>());
-			Assert.True(sees("button Footer/ButtonMeal"));
+			Assert.True(Run.Sees("button Footer/ButtonMeal"));
 		}
 
 		[Fact]
@@ -150,10 +149,10 @@ namespace Game.Tests
 			control(() => save.SaveInt("key_setting_language", (int)IngameTextManager.Language.Japanese));
 			Assert.True(Host.Tap("ButtonInfo"));
 			Run.Wait(1);
-			Assert.True(sees("text VersionText: version:" + Application.version));
-			Assert.True(sees("text CreditTitle: クレジット"));
+			Assert.True(Run.Sees("text VersionText: version:" + Application.version));
+			Assert.True(Run.Sees("text CreditTitle: クレジット"));
 			Assert.True(Host.Tap("TextJpn/ButtonPolicy"));
-			Assert.True(sees("text Text: 閉じる"));
+			Assert.True(Run.Sees("text Text: 閉じる"));
 			Assert.True(Host.Tap("ButtonClose"));
 			Run.Wait(1);
 			Assert.True(Host.Tap("ButtonStore"));
@@ -162,10 +161,10 @@ namespace Game.Tests
 			Assert.Contains("[OpenURL] https://example.com/support", Run.Log);
 			Assert.True(Host.Tap("ButtonCreditBack"));
 			Run.Wait(1);
-			Assert.False(sees("text CreditTitle: クレジット"));
-			Assert.False(sees("text Text: 閉じる"));
-			Assert.True(sees("fade 0.00"));
-			Assert.True(sees("button InfoGroup/ButtonInfo"));
+			Assert.False(Run.Sees("text CreditTitle: クレジット"));
+			Assert.False(Run.Sees("text Text: 閉じる"));
+			Assert.True(Run.Sees("fade 0.00"));
+			Assert.True(Run.Sees("button InfoGroup/ButtonInfo"));
 		}
 	}
 }

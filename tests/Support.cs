@@ -55,6 +55,9 @@ namespace Game.Tests
 			finally { Environment.SetEnvironmentVariable("TZ", old); TimeZoneInfo.ClearCachedData(); }
 		}
 
+		/// <summary>The line is among what the player sees.</summary>
+		public static bool Sees(string line) => Host.Screen().Contains(line);
+
 		public static void Wait(float seconds) => Engine.RunSeconds(seconds);
 		/// <summary>The home was loaded, or asked for while it has no builder yet.</summary>
 		public static bool HomeRequested => Scene == "SceneHome" || Log.Any(l => l.Contains("'SceneHome'"));
