@@ -219,6 +219,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void SmallGainsAfterALargeOneAreSavedToo()
+		{
+			var dir = home(() => population(pen(0, product: (float)Product.ProductType.Yellow), pen(1)), away: 120);
+			var small = live<ProductSmall>();
+			foreach (var s in small.Take(3)) s.Touched();
+			var old = live<Product>();
+			ProductManager.Instance.CreateProduct(Product.ProductType.Yellow, pens[0].transform, Vector3.forward);
+			live<Product>().Except(old).Single().Touched();
+			foreach (var s in small.Skip(3).Take(3)) s.Touched();
+			Run.Wait(2);
+			Assert.Contains($"\"key_normal_money\": {MoneyManager.Instance.CurrNormalMoney.Value}", File.ReadAllText(Path.Combine(dir, "PlayerPrefs.json")));
+		}
+
+		[Fact]
 		public void WashButtonWashesTheDroppingsAway()
 		{
 			home(() => population(pen(0), pen(1)), away: 120);

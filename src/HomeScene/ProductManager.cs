@@ -237,6 +237,7 @@ namespace HomeScene
 			if(count>=5){
 				if(saveWaitRoutine != null){
 					StopCoroutine(saveWaitRoutine);
+					isRunningSaveWaitRoutine=false;
 				}
 				save();
 			}else{
