@@ -234,6 +234,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ASecondHatIsOfferedOnlyToPenguinsWithoutOne()
+		{
+			home(before: () => own(1, 1));
+			Host.Tap("ButtonBox");
+			Host.Tap("Slot0");
+			Host.Tap("ButtonPutNext");
+			Assert.True(Host.Tap("ButtonPutDecide"));
+			Host.Tap("ButtonBox");
+			Host.Tap("Slot1");
+			Host.Tap("ButtonPutNext");
+			Assert.True(Host.Tap("ButtonPutDecide"));
+			Assert.Equal(new[] { 0, 1 }, pens.Select(p => p.OwnData.ItemId).Where(id => id != -1).OrderBy(id => id));
+		}
+
+		[Fact]
 		public void FurnitureIsRefusedOnAPlacedPieceOrPastTwentyAndACarpetPastTwentyOne()
 		{
 			home(before: () => own(2, 4, 5, 1));

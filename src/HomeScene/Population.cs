@@ -156,15 +156,16 @@ namespace HomeScene
         }
 
         /// <summary>
-        /// 指定したIDの次(前)のペンを返す。見つからなければ先頭、いなければnull
+        /// 帽子をかぶっていないペンのうち、指定したIDの次(前)のペンを返す。見つからなければ先頭、いなければnull
         /// </summary>
         public Penguin PickupPen(int penId, bool isNext)
         {
-            if (penguinList.Count == 0) { return null; }
-            int idx = penguinList.FindIndex(p => p.OwnData.Id == penId);
-            if (idx == -1) { return penguinList[0]; }
-            idx = (idx + (isNext ? 1 : -1) + penguinList.Count) % penguinList.Count;
-            return penguinList[idx];
+            var pens = penguinList.Where(p => p.OwnData.ItemId == -1).ToList();
+            if (pens.Count == 0) { return null; }
+            int idx = pens.FindIndex(p => p.OwnData.Id == penId);
+            if (idx == -1) { return pens[0]; }
+            idx = (idx + (isNext ? 1 : -1) + pens.Count) % pens.Count;
+            return pens[idx];
         }
 
         /// <summary>
