@@ -66,7 +66,7 @@ namespace Game.Tests
 		public void ACodeFromOneFloeReplacesThePenguinsOfAnotherAndRestartsFromTheLogo()
 		{
 			home(item(1, ItemDataManager.State.Stock));
-			foreach (var pen in Run.Find<Population>().PenguinList) pen.OwnData.Name = "Pen" + pen.OwnData.Id;
+			foreach (var pen in Run.Find<Population>().PenguinList) (pen.OwnData.Name, pen.OwnData.IsMale) = ("Pen" + pen.OwnData.Id, pen.OwnData.Id % 2 == 0);
 			var exported = Run.Find<Population>().GetPopulationData().PenguinDatas;
 			Host.Tap("ButtonBox");
 			Host.Tap("ButtonEggTransfer");
@@ -83,8 +83,8 @@ namespace Game.Tests
 			Assert.Equal("SceneBrataliaLogo", Run.Scene);
 
 			var imported = savedPenguins();
-			Assert.Equal(exported.Select(p => (p.Id, p.Name, p.LikePenId, p.HatePenId, p.PartnerId)),
-				imported.Select(p => (p.Id, p.Name, p.LikePenId, p.HatePenId, p.PartnerId)));
+			Assert.Equal(exported.Select(p => (p.Id, p.Name, p.LikePenId, p.HatePenId, p.IsMale, p.PartnerId)),
+				imported.Select(p => (p.Id, p.Name, p.LikePenId, p.HatePenId, p.IsMale, p.PartnerId)));
 			// The code keeps colours to 0.01, the body scale to 0.0001 and the rest whole.
 			Assert.All(exported.Zip(imported), p => Assert.All(p.First.DnaFloatList.Zip(p.Second.DnaFloatList),
 				d => Assert.InRange(d.First - d.Second, 0f, 0.01f)));

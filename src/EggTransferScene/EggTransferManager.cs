@@ -96,6 +96,7 @@ public class EggTransferManager : SceneBase {
             trPenData.DnaIntList = getTransferDnaIntArray (penData.DnaFloatList);
             trPenData.LikePenId = penData.LikePenId;
             trPenData.HatePenId = penData.HatePenId;
+            trPenData.IsMale = penData.IsMale;
             trPenData.PartnerId = penData.PartnerId;
 
             //リストにつめる
@@ -229,6 +230,7 @@ public class EggTransferManager : SceneBase {
             penData.DnaFloatList = getPenDnaFloatArray (trPenData.DnaIntList);
             penData.LikePenId = trPenData.LikePenId;
             penData.HatePenId = trPenData.HatePenId;
+            penData.IsMale = trPenData.IsMale;
             penData.PartnerId = trPenData.PartnerId;
 
             //作成時間生成

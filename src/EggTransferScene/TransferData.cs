@@ -18,9 +18,6 @@ public class TransferData {
         public int[] DnaIntList;
         public int LikePenId;
         public int HatePenId;
-        /// <summary>
-        /// IsMale is never filled on export or read on import, so it always travels as false.
-        /// </summary>
         public bool IsMale;
         public int PartnerId;
     }
