@@ -41,8 +41,9 @@ namespace Game.Tests
 			var dir = home();
 			int rare() => MoneyManager.Instance.CurrRareMoney.Value;
 			int before = rare();
-			var pen = Run.Find<Population>().PenguinList.First();
-			Vector2 at = Camera.main.WorldToScreenPoint(pen.GetComponent<Collider>().bounds.center);
+			// The attractor or a product may stand in front of a penguin and take the tap.
+			var pen = Run.Find<Population>().PenguinList.First(Run.Hits);
+			Vector2 at = Run.OnScreen(pen);
 			Host.Touch(at, 0.05f);
 			Host.Touch(at, 0.05f);
 			Run.Wait(3);

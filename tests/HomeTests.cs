@@ -57,9 +57,7 @@ namespace Game.Tests
 		static List<Penguin> pens => Run.Find<Population>().PenguinList.ToList();
 		static T[] live<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>();
 		static Vector2 onScreen(Vector3 p) => Camera.main.WorldToScreenPoint(p);
-		static Vector2 onScreen(Component c) => onScreen(c.GetComponent<Collider>().bounds.center);
-		static bool hits(Vector2 screen, GameObject target) =>
-			Physics.Raycast(Camera.main.ScreenPointToRay(screen), out var hit) && hit.collider.gameObject == target;
+		static Vector2 onScreen(Component c) => Run.OnScreen(c);
 		static string money() => Host.Screen().First(l => l.StartsWith("text MoneyScoreText")).Split(':')[2].Split(' ')[0];
 		static int loginCount() => save.LoadInt(SaveKeyDefine.KEY_PLAYER_LOGIN_COUNT, 0);
 
@@ -183,7 +181,7 @@ namespace Game.Tests
 		{
 			var dir = home(() => population(pen(0, product: 1), pen(1, product: 1)), away: 120);
 			Assert.Equal("180", money());
-			var product = live<Product>().First(p => !(p is ProductSmall) && hits(onScreen(p), p.gameObject));
+			var product = live<Product>().First(p => !(p is ProductSmall) && Run.Hits(p));
 			Host.Touch(onScreen(product), 0.1f);
 			Assert.False(product.gameObject.activeSelf);
 			Assert.Equal("182", money());

@@ -284,8 +284,8 @@ namespace Game.Tests
 		public void AZoomedPenguinIsNamedWithinTheLimitAndTheLabelsCycle()
 		{
 			home(before: () => save.SaveInt(SaveKeyDefine.KEY_SETTING_LANGUAGE, (int)IngameTextManager.Language.Japanese));
-			var pen = pens[0];
-			Vector2 at = Camera.main.WorldToScreenPoint(pen.GetComponent<Collider>().bounds.center);
+			var pen = pens.First(Run.Hits);
+			Vector2 at = Run.OnScreen(pen);
 			Host.Touch(at, 0.05f);
 			Host.Touch(at, 0.05f);
 			Run.Wait(2);

@@ -61,6 +61,11 @@ namespace Game.Tests
 		public static void Wait(float seconds) => Engine.RunSeconds(seconds);
 		/// <summary>The home was loaded, or asked for while it has no builder yet.</summary>
 		public static bool HomeRequested => Scene == "SceneHome" || Log.Any(l => l.Contains("'SceneHome'"));
+		/// <summary>The centre of the object's collider on screen.</summary>
+		public static Vector2 OnScreen(Component c) => Camera.main.WorldToScreenPoint(c.GetComponent<Collider>().bounds.center);
+		/// <summary>A touch there reaches the object: nothing stands in front of it.</summary>
+		public static bool Hits(Component c) =>
+			Physics.Raycast(Camera.main.ScreenPointToRay(OnScreen(c)), out var hit) && hit.collider.gameObject == c.gameObject;
 		public static string Scene => SceneManager.GetActiveScene().name;
 		public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 	}
