@@ -392,6 +392,38 @@ namespace Game.Tests
 			Assert.Equal(SceneName.Home, Run.Scene);
 		}
 
+		[Theory]
+		[InlineData(5)]
+		[InlineData(40)]
+		public void AResumeWhileTheHomeLoadsLeavesTheLoginToTheLoad(double away)
+		{
+			Run.Start(beforeLogo: () =>
+			{
+				save.SaveInt(SaveKeyDefine.KEY_IS_DONE_SET_LANGUAGE, 1);
+				save.SaveString(SaveKeyDefine.KEY_PLAYER_LAST_LOGIN_DATETIME, ago(away));
+			});
+			for (int i = 0; i < 600 && Run.Scene != SceneName.Home; i++) Engine.Step();
+			Host.Command("pause");
+			Host.Command("resume");
+			Run.Wait(10);
+			Assert.Equal(SceneName.Home, Run.Scene);
+			Assert.Equal(2, loginCount());
+			Assert.DoesNotContain(Run.Log, l => l.StartsWith("[Exception]"));
+		}
+
+		[Fact]
+		public void AnEmotionIconBouncesUpAndShrinksBackStepByStep()
+		{
+			home(() => population(pen(0)));
+			var emotion = pens[0].GetComponentInChildren<PenguinEmotion>();
+			var icon = emotion.GetComponentInChildren<SpriteRenderer>(true).transform;
+			emotion.ShowEmotion(PenguinEmotion.Type.Happy);
+			Assert.True(waitFor(() => icon.localScale.x > 1.4f, 2));
+			var shrink = new List<float>();
+			for (int i = 0; i < 60 && icon.localScale.x != 1f; i++) { Engine.Step(); shrink.Add(icon.localScale.x); }
+			Assert.True(shrink.Count > 2 && shrink.Min() > 0.9f, string.Join(" ", shrink));
+		}
+
 		[Fact]
 		public void LevelTableRaisesOncePerHigherStageAndForgetsPenguinsThatAreGone()
 		{

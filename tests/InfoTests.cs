@@ -50,6 +50,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnAdThatCannotPlayGivesThePresentButtonBack()
+		{
+			control();
+			Assert.True(Host.Tap("ButtonAdPresent"));
+			Ads.AdNetwork.Show(() => { }, () => { }, () => { });
+			Assert.True(Host.Tap("ButtonDialogCenter"));
+			Run.Wait(5);
+			Assert.True(Run.Sees("button AdPresentUI/ButtonAdPresent"));
+		}
+
+		[Fact]
 		public void APlayerWithFewerThanFivePenguinsGetsAnEgg()
 		{
 			control();

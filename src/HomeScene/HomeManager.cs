@@ -585,15 +585,18 @@ namespace HomeScene {
 		}
 		void onFailedPlayAdMovie(AdManager.RewardType rewardType) {
 			Debug.Log("広告再生失敗");
+
+			adPresentMan.SetActiveUI(true);
+			interactableBtnsLoginDialog(true);
 		}
 		void onUserCloseAdMovie(AdManager.RewardType rewardType) {
 			Debug.Log("広告再生がクローズされた");
 
 			adPresentMan.SetActiveUI(true);
-			// Closing a login bonus ad grants the ad-boosted bonus. The callback is not checked
-			// against rewardType, so this runs for any reward type the ad manager reports as
-			// closed.
-			onGetLoginBonus(SingletonMonoBehaviour<RewardDataBase>.Instance.GetLoginBonus(true));
+			// Only closing a login bonus ad grants the ad-boosted bonus.
+			if (rewardType == AdManager.RewardType.LoginBonus) {
+				onGetLoginBonus(SingletonMonoBehaviour<RewardDataBase>.Instance.GetLoginBonus(true));
+			}
 			interactableBtnsLoginDialog(true);
 
 		}
@@ -629,6 +632,9 @@ namespace HomeScene {
 		void resumeCheck() {
 			int logoutAllowMinute = 30;
 			bool isTransitionLogoScene = false;
+
+			// The load itself scatters and saves the login, so a resume before it is done does nothing.
+			if (!isLoadDone) { return; }
 
 			//最後に終了した時間を越えてたら
 			isTransitionLogoScene = PlayerLoginDateTimeManager.Instance.MinsFromLastLogin() > logoutAllowMinute && !presentMan.IsActive() && isLoadDone;

@@ -255,9 +255,8 @@ namespace HomeScene
         /// </summary>
         public void PermitWashBtn( bool isPermit )
         {
-            this.InteractableBtn (FooterBtnType.Wash, isPermit);
-            // The button is updated before the flag is stored, so re-permitting (false then true)
-            // still takes effect, because the old flag is still true when it is read.
+            // The button is set directly, so an earlier false flag cannot block re-permitting.
+            this.footerButtons [(int)FooterBtnType.Wash].interactable = isPermit;
             this.isPermitWashBtn = isPermit;
         }
         /// <summary>

@@ -410,9 +410,9 @@ public class Penguin : MonoBehaviour
             {
                 myBehavior.StopCorbehavior();
                 cbChangeForm();
-                // Stops this loop after it has stopped the behaviour and raised the form change,
+                // Ends this loop after it has stopped the behaviour and raised the form change,
                 // so the change happens only once.
-                StopCoroutine(checkFormRoutine);
+                yield break;
             }
 
             yield return waitForSec;

@@ -167,9 +167,8 @@ namespace HomeScene
             addPenIdTolist(tokimekiPenIdList, TokimekiIdLength, myParam.likePenId, TokimekiIdLength);
             addPenIdTolist(hatePenIdList, HateIdLength, myParam.hatePenId, HateIdLength);
 
-            // Penguin03 follows from 10% further away. This multiplies each time Init runs on the
-            // same object.
-            RPursue = myType == PoolDefine.PooledObjType.Penguin03 ? RPursue * 1.1f : RPursue;
+            // Penguin03 follows from 10% further away.
+            RPursue = myType == PoolDefine.PooledObjType.Penguin03 ? 4f * 1.1f : 4f;
 
             myScale = this.mTransform.localScale;
             this.rigidBody.velocity = Vector3.zero;
@@ -1860,6 +1859,10 @@ namespace HomeScene
             {
                 return;
             }
+            if (actionRoutine != null)
+            {
+                StopCoroutine(actionRoutine);
+            }
 
             myEmotion.ShowEmotion(PenguinEmotion.Type.Angry, 4, PenguinEmotion.DispTime.Long,PenguinEmotion.BoundSpeed.Normal);
             if ((parentTransform.position - pen.transform.position).magnitude < RAttack)
@@ -1920,6 +1923,7 @@ namespace HomeScene
                 StopCoroutine(actionRoutine);
             }
             resetPosture();
+            curBehaviorType = BehaviorType.Stan;
 
             float random;
             //失恋ハート

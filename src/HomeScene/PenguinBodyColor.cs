@@ -78,6 +78,7 @@ namespace HomeScene
             {
                 eggMat.color = penguinDna.BodyColor(penguinType);
                 eggMat = checkRegister(eggMat);
+                Destroy(bodyMat);
                 Material[] mats1 = { eggMat };
                 return mats1;
             }
@@ -94,7 +95,7 @@ namespace HomeScene
         private Material checkRegister(Material mat)
         {
             var isRegister = penMatPool.IsRegisteredMat(mat);
-            if(isRegister) { mat = penMatPool.RegisteredMat(mat); }
+            if(isRegister) { var registered = penMatPool.RegisteredMat(mat); Destroy(mat); mat = registered; }
             return mat;
         }
         #endregion

@@ -111,12 +111,12 @@ namespace HomeScene
                     scaleVec += scaleVec;
                     yield return null;
                 }
+                // The shrink starts again from the first step and speeds up the same way.
+                scaleVec = Vector3.one * scaleVal;
                 while (spriteTran.localScale.x > 1f)
                 {
                     spriteTran.localScale -= scaleVec;
-                    // Subtracting the step from itself makes it zero after the first shrink frame,
-                    // so the shrink does one step and then stops at an unchanged scale.
-                    scaleVec -= scaleVec;
+                    scaleVec += scaleVec;
                     yield return null;
                 }
                 spriteTran.localScale = Vector3.one;
