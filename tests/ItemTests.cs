@@ -166,6 +166,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ALimitedItemCannotBeBoughtBeforeItsSaleBegins()
+		{
+			loadItemScenes();
+			var item = ItemDataBase.Instance.GetItemList()[0];
+			var from = TimeManager.Instance.Now().AddDays(1);
+			item.isLimitSell = true;
+			item.beginDate = new ItemDataBase.DateTimeElement { year = from.Year, month = from.Month, day = from.Day };
+			item.limitDate = new ItemDataBase.DateTimeElement { year = from.Year + 1, month = 1, day = 1 };
+			Engine.AllGameObjects.First(g => g.name == "ShopNode_0").GetComponent<ShopScrollNode>().UpdateNode(0);
+			Assert.False(button("ShopNode_0/ButtonBuy").interactable);
+			Assert.True(item.isLimitSell);
+		}
+
+		[Fact]
 		public void TheShopSellsWhatThePlayerCanAffordAndPutsItInTheBox()
 		{
 			home();

@@ -26,6 +26,7 @@ namespace Game.Tests
 			Run.Wait(3.5f);
 			Assert.True(Run.HomeRequested);
 			Assert.True(SaveManager.Instance.LoadBool("key_is_done_set_language", false));
+			Assert.Equal(IngameTextManager.Language.Japanese, IngameTextManager.Instance.CurrSettingLanguage());
 		}
 
 		[Fact]

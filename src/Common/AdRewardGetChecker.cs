@@ -49,7 +49,7 @@ namespace Common
 
             //保存された日にちが今日でなければ回数を初期化する
             if (IsSavedLastDate() && count > 0 && getSavedDate() != tm.Now().Date) {
-                count = 0;
+                count = 1;
             } else {
                 count++;
             }

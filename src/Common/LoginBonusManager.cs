@@ -8,7 +8,7 @@ namespace Common
 {
     /// <summary>
     /// Shows the daily login-bonus dialog once an ad is ready. It is shown only when the saved
-    /// bonus time is in the past and falls on a different month or day.
+    /// bonus time is in the past and falls on a different date.
     /// </summary>
     public class LoginBonusManager : MonoBehaviour {
 
@@ -23,7 +23,7 @@ namespace Common
             //取得が現在日時よりも過去か
             bool isPastNow = nowDate > getDate;
             //日付は異なるか
-            bool isDifference = getDate.Month != nowDate.Month || (getDate.Day != nowDate.Day);
+            bool isDifference = getDate.Year != nowDate.Year || getDate.Month != nowDate.Month || (getDate.Day != nowDate.Day);
 
             //ログインボーナスの取得が可能か
             bool isGetable = isPastNow && isDifference;

@@ -91,11 +91,11 @@ namespace Common
             var now = TimeManager.Instance.Now();
 
             // One reward per calendar day: now must be later than the last grant and differ from
-            // it in month or day. Example: 23:50 on the 10th then 00:05 on the 11th gives true;
+            // it in year, month or day. Example: 23:50 on the 10th then 00:05 on the 11th gives true;
             // 08:00 then 22:00 on the 10th gives false.
             var isNextDay = now > last_time;
             // 日付が変わっているか
-            var isOtherDate = last_time.Month != now.Month || last_time.Day != now.Day;
+            var isOtherDate = last_time.Year != now.Year || last_time.Month != now.Month || last_time.Day != now.Day;
 
             return isNextDay && isOtherDate;
         }

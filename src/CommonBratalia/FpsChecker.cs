@@ -32,6 +32,7 @@ namespace CommonBratalia
 
         public void Show(Transform canvasTran, Vector2? pos = null)
         {
+            prevTime = Time.realtimeSinceStartup;
             var rectTran = gameObject.AddComponent<RectTransform>();
             rectTran.SetParent(canvasTran);
             gameObject.layer = LayerMask.NameToLayer("UI");
@@ -51,8 +52,8 @@ namespace CommonBratalia
         void Update()
         {
             frameCount++;
-            // Real time is used, so the reading ignores Time.timeScale. prevTime starts at 0, so
-            // the first window counts from startup.
+            // Real time is used, so the reading ignores Time.timeScale. The first window counts
+            // from Show.
             time = Time.realtimeSinceStartup - prevTime;
 
             // 0.5秒ごとに画面のfpsを更新します

@@ -134,7 +134,7 @@ namespace CommonBratalia
 		/// <returns></returns>
 		public Language CurrSettingLanguage()
 		{
-			return (Language)SaveManager.Instance.LoadInt("key_setting_language", 1);
+			return (Language)SaveManager.Instance.LoadInt("key_setting_language", 0);
 		}
         #endregion
 

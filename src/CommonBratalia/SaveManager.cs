@@ -168,7 +168,11 @@ namespace CommonBratalia
 			}
 
 			// デフォルト値を返す
+#if UNITY_IOS
+			return defaultValIOS;
+#else
 			return defaultValAndroid;
+#endif
 		}
 
 		/// <summary>

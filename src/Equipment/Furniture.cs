@@ -169,12 +169,12 @@ public class Furniture : MonoBehaviour {
     }
 
     private bool checkCapsule (int layermask) {
-        // The end points use the collider's full height, not height minus radius, and are measured
-        // along local up, so the tested capsule is longer than the collider and ignores its
-        // direction setting.
+        // The end points are the centres of the end spheres, along the collider's direction.
+        Vector3 half = Vector3.zero;
+        half[capsuleCollider.direction] = capsuleCollider.height / 2 - capsuleCollider.radius;
         return Physics.CheckCapsule (
-            colTran.TransformPoint (capsuleCollider.center - Vector3.up * capsuleCollider.height / 2),
-            colTran.TransformPoint (capsuleCollider.center + Vector3.up * capsuleCollider.height / 2),
+            colTran.TransformPoint (capsuleCollider.center - half),
+            colTran.TransformPoint (capsuleCollider.center + half),
             capsuleCollider.radius, layermask, QueryTriggerInteraction.Ignore);
     }
 

@@ -142,7 +142,6 @@ namespace ItemShopScene
             txtCoin.SetText(str + itemParam.coin);
 
 
-            itemParam.isLimitSell = false;
             // Reset because a reused node may still hold ComingSoon or OutDated from its previous
             // item.
             currState = State.Selling;
@@ -190,9 +189,9 @@ namespace ItemShopScene
             beginDate = itemParam.BeginDateTime();
             limitDate = itemParam.LimitDateTime();
             var diffLimit = limitDate - beginDate;
-            if (diffLimit.Minutes < 0) { Debug.LogError("限定期間設定に誤りがあります。"); }
+            if (diffLimit.TotalMinutes < 0) { Debug.LogError("限定期間設定に誤りがあります。"); }
             var checkLimit = limitDate - Time.Now();
-            if (checkLimit.Minutes < 0) { Debug.LogWarning("販売期間が終了しています。"); }
+            if (checkLimit.TotalMinutes < 0) { Debug.LogWarning("販売期間が終了しています。"); }
 
             // Negated so that the branches below read a positive value as minutes still to go
             // until that date.
@@ -268,7 +267,7 @@ namespace ItemShopScene
             {
                 currState = State.Selling;
                 currLimitDate = limitDate;
-                displaySelling(diffMinLimit);
+                displaySelling(-Time.DiffMinutes(currLimitDate));
                 checkCover();
                 checkLimit();
             }

@@ -164,7 +164,7 @@ namespace ItemSlotScene
                     var rect = Instantiate(backRect, canvas.transform);
                     var tran = rect.GetComponent<RectTransform>();
 
-                    tran.sizeDelta.Set(SlotSizeWidth, SlotSizeHeight);
+                    tran.sizeDelta = new Vector2(SlotSizeWidth, SlotSizeHeight);
 
                     //int->float
                     float floatX = (float)x;

@@ -82,7 +82,7 @@ namespace NengoCapture
         IEnumerator requestText(Action<bool> cb)
         {
             // GET
-            UnityWebRequest request = UnityWebRequest.Get(ServerURL);
+            using UnityWebRequest request = UnityWebRequest.Get(ServerURL);
             yield return request.SendWebRequest();
 
             // 値の判定

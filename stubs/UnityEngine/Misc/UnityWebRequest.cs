@@ -14,7 +14,7 @@ namespace UnityEngine.Networking
 
 	public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-	public class UnityWebRequest
+	public class UnityWebRequest : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly string url;
@@ -28,6 +28,9 @@ namespace UnityEngine.Networking
 		public string error { get; private set; }
 		public bool isNetworkError { get; private set; }
 		public bool isHttpError => responseCode >= 400;
+
+		/// <summary>The answer is read whole when it arrives, so nothing is left to release.</summary>
+		public void Dispose() { }
 
 		public UnityWebRequestAsyncOperation SendWebRequest()
 		{
