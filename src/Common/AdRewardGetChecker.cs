@@ -45,7 +45,7 @@ namespace Common
 
             var saveM = SaveManager.Instance;
             var tm = TimeManager.Instance;
-            var count = saveM.LoadInt("key_ad_reward_get_count_oneday", 0);
+            var count = saveM.LoadInt(SaveKeyDefine.KEY_AD_REWARD_GET_COUNT_ONEDAY, 0);
 
             //保存された日にちが今日でなければ回数を初期化する
             if (IsSavedLastDate() && count > 0 && getSavedDate() != tm.Now().Date) {
@@ -58,8 +58,8 @@ namespace Common
             //保存データを更新
             string timeText = tm.ToStringForSave(tm.Now());
 
-            saveM.SetInt("key_ad_reward_get_count_oneday", count);
-            saveM.SaveString("key_ad_reward_last_get_date", timeText);
+            saveM.SetInt(SaveKeyDefine.KEY_AD_REWARD_GET_COUNT_ONEDAY, count);
+            saveM.SaveString(SaveKeyDefine.KEY_AD_REWARD_LAST_GET_DATE, timeText);
         }
 
         /// <summary>
@@ -73,7 +73,7 @@ namespace Common
             // Clears a count saved on an earlier day before it is compared against the cap.
             checkSavedDate();
 
-            int count = saveM.LoadInt("key_ad_reward_get_count_oneday", 0);
+            int count = saveM.LoadInt(SaveKeyDefine.KEY_AD_REWARD_GET_COUNT_ONEDAY, 0);
 
             Debug.Log("本日の合計押下回数:"+ count);
 
@@ -90,7 +90,7 @@ namespace Common
             var saveM = SaveManager.Instance;
             var tm = TimeManager.Instance;
 
-            var count = saveM.LoadInt("key_ad_reward_get_count_oneday", 0);
+            var count = saveM.LoadInt(SaveKeyDefine.KEY_AD_REWARD_GET_COUNT_ONEDAY, 0);
 
 
             //取得済み回数が上限未満であれば、保存された日にちを見る
@@ -127,7 +127,7 @@ namespace Common
 
                 //保存データを初期化する(0にする)
                 if (today != savedDate) {
-                    saveM.SaveInt("key_ad_reward_get_count_oneday", 0);
+                    saveM.SaveInt(SaveKeyDefine.KEY_AD_REWARD_GET_COUNT_ONEDAY, 0);
                 }
             }
         }
@@ -139,7 +139,7 @@ namespace Common
         public bool IsSavedLastDate() {
             // The last-view time key doubles as a first-run marker. It stays absent until the
             // first SaveUserGetAdReward.
-            return SaveManager.Instance.HasKey("key_ad_reward_last_get_date");
+            return SaveManager.Instance.HasKey(SaveKeyDefine.KEY_AD_REWARD_LAST_GET_DATE);
         }
 
 		/// <summary>
@@ -159,7 +159,7 @@ namespace Common
             var saveM = SaveManager.Instance;
             var tm = TimeManager.Instance;
 
-            string savedDateText = saveM.LoadString("key_ad_reward_last_get_date");
+            string savedDateText = saveM.LoadString(SaveKeyDefine.KEY_AD_REWARD_LAST_GET_DATE);
 
             //前回の取得日付
             return tm.ToDateTime(savedDateText);

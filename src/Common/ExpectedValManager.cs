@@ -43,7 +43,7 @@ namespace Common
         /// <returns></returns>
         public bool IsDecideGetA() {
 
-            string key = "key_reward_a_expected_val";
+            string key = SaveKeyDefine.KEY_REWARD_A_EXPECTED_VAL;
             return isDecide(key, footCutValA, addValA, defaultValA);
         }
         /// <summary>
@@ -52,7 +52,7 @@ namespace Common
         /// <returns></returns>
         public bool IsDecideGetS() {
 
-            string key = "key_reward_s_expected_val";
+            string key = SaveKeyDefine.KEY_REWARD_S_EXPECTED_VAL;
             return isDecide(key, footCutValS, addValS, defaultValS);
         }
 

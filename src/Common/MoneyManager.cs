@@ -33,8 +33,8 @@ namespace Common
 
         public void Load() {
             // New players start with 180 normal coins and 0 rare.
-            currNormalMoney.Value = SaveManager.Instance.LoadInt("key_normal_money", 180);
-            currRareMoney.Value = SaveManager.Instance.LoadInt("key_rare_money", 0);
+            currNormalMoney.Value = SaveManager.Instance.LoadInt(SaveKeyDefine.KEY_NORMAL_MONEY, 180);
+            currRareMoney.Value = SaveManager.Instance.LoadInt(SaveKeyDefine.KEY_RARE_MONEY, 0);
 
             // On first load this writes the starting balance so the keys exist. A balance that
             // happens to equal 180 is rewritten unchanged.
@@ -44,8 +44,8 @@ namespace Common
         }
 
         public void Save() {
-            SaveManager.Instance.SaveInt("key_normal_money", currNormalMoney.Value);
-            SaveManager.Instance.SaveInt("key_rare_money", currRareMoney.Value);
+            SaveManager.Instance.SaveInt(SaveKeyDefine.KEY_NORMAL_MONEY, currNormalMoney.Value);
+            SaveManager.Instance.SaveInt(SaveKeyDefine.KEY_RARE_MONEY, currRareMoney.Value);
 
             Debug.Log("お金セーブ 普通金:" + currNormalMoney + "  レア金:" + currRareMoney);
         }
@@ -147,7 +147,7 @@ namespace Common
             // Subscribers are notified before the value is stored. With isSave false, Save is left
             // to the caller.
             currNormalMoney.Value += num;
-            SaveManager.Instance.SetInt("key_normal_money", currNormalMoney.Value);
+            SaveManager.Instance.SetInt(SaveKeyDefine.KEY_NORMAL_MONEY, currNormalMoney.Value);
 
             if (isSave) {
                 Save();
@@ -160,7 +160,7 @@ namespace Common
         public void AddRareMoney(int num) {
             
             currRareMoney.Value += num;
-            SaveManager.Instance.SetInt("key_rare_money", currRareMoney.Value);
+            SaveManager.Instance.SetInt(SaveKeyDefine.KEY_RARE_MONEY, currRareMoney.Value);
 
             Save();
         }
@@ -169,7 +169,7 @@ namespace Common
         public void SubNormalMoney(int num, bool isSave) {
 
             currNormalMoney.Value -= num;
-            SaveManager.Instance.SetInt("key_normal_money", currNormalMoney.Value);
+            SaveManager.Instance.SetInt(SaveKeyDefine.KEY_NORMAL_MONEY, currNormalMoney.Value);
 
             if (isSave) {
                 Save();
@@ -179,7 +179,7 @@ namespace Common
         public void SubRareMoney(int num) {
 
             currRareMoney.Value -= num;
-            SaveManager.Instance.SetInt("key_rare_money", currRareMoney.Value);
+            SaveManager.Instance.SetInt(SaveKeyDefine.KEY_RARE_MONEY, currRareMoney.Value);
 
             Save();
         }

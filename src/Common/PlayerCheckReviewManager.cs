@@ -25,13 +25,13 @@ namespace Common
         /// sessions.
         /// </summary>
         public bool IsPlayerChecked() {
-            var flgAlready = SaveManager.Instance.LoadBool("key_player_watch_review_dialog", false);
+            var flgAlready = SaveManager.Instance.LoadBool(SaveKeyDefine.KEY_PLAYER_WATCH_REVIEW_DIALOG, false);
             return flgAlready;
         }
 
 
         public void SavePlayerChecked(bool isChecked) {
-            SaveManager.Instance.SaveBool("key_player_watch_review_dialog", isChecked);
+            SaveManager.Instance.SaveBool(SaveKeyDefine.KEY_PLAYER_WATCH_REVIEW_DIALOG, isChecked);
         }
     }
 }

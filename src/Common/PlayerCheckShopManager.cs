@@ -38,7 +38,7 @@ namespace Common
         public bool IsPlayerChecked()
         {
             // Returns false until SavePlayerChecked has stored a value.
-            var is_checked = SaveManager.Instance.LoadBool("key_player_checked_shop", false);
+            var is_checked = SaveManager.Instance.LoadBool(SaveKeyDefine.KEY_PLAYER_CHECKED_SHOP, false);
             return is_checked;
         }
 
@@ -48,7 +48,7 @@ namespace Common
         /// <param name="isChecked">If set to <c>true</c> is checked.</param>
         public void SavePlayerChecked(bool isChecked)
         {
-            SaveManager.Instance.SaveBool("key_player_checked_shop", isChecked);
+            SaveManager.Instance.SaveBool(SaveKeyDefine.KEY_PLAYER_CHECKED_SHOP, isChecked);
         }
     }
 }

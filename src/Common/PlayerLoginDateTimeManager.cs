@@ -38,7 +38,7 @@ namespace Common
         public System.DateTime LastLoginDateTime()
         {
             // stringで保存している
-            var last_time = SaveManager.Instance.LoadString("key_player_last_login_datetime");
+            var last_time = SaveManager.Instance.LoadString(SaveKeyDefine.KEY_PLAYER_LAST_LOGIN_DATETIME);
             var time_manager = TimeManager.Instance;
             DateTime last_loginDateTime;
 
@@ -90,7 +90,7 @@ namespace Common
 
             // 保存
             // stringに変換して保存
-            SaveManager.Instance.SaveString("key_player_last_login_datetime", now_str);
+            SaveManager.Instance.SaveString(SaveKeyDefine.KEY_PLAYER_LAST_LOGIN_DATETIME, now_str);
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace Common
         /// <returns>最後にログインボーナスをもらった時間</returns>
         public System.DateTime LoginBonusGetDateTime()
         {
-            var last_time = SaveManager.Instance.LoadString("key_player_login_bonus_get_datetime");
+            var last_time = SaveManager.Instance.LoadString(SaveKeyDefine.KEY_PLAYER_LOGIN_BONUS_GET_DATETIME);
             var time_manager = TimeManager.Instance;
             DateTime last_loginDateTime;
 
@@ -131,7 +131,7 @@ namespace Common
 
             // 保存
             // stringに変換して保存
-            SaveManager.Instance.SaveString("key_player_login_bonus_get_datetime", now_str);
+            SaveManager.Instance.SaveString(SaveKeyDefine.KEY_PLAYER_LOGIN_BONUS_GET_DATETIME, now_str);
         }
 
         /// <summary>
@@ -141,7 +141,7 @@ namespace Common
         public int LoadLoginCount()
         {
             // With nothing saved the count reads as 1, not 0.
-            var count = SaveManager.Instance.LoadInt("key_player_login_count", 1);
+            var count = SaveManager.Instance.LoadInt(SaveKeyDefine.KEY_PLAYER_LOGIN_COUNT, 1);
             return count;
         }
 
@@ -151,7 +151,7 @@ namespace Common
             int count = LoadLoginCount();
             count++;
             Debug.Log("ログイン合計回数:" + count);
-            SaveManager.Instance.SaveInt("key_player_login_count", count);
+            SaveManager.Instance.SaveInt(SaveKeyDefine.KEY_PLAYER_LOGIN_COUNT, count);
         }
     }
 }

@@ -126,7 +126,7 @@ namespace Common
 
         private System.DateTime playerSSShareBonusGetDateTime()
         {
-            var last_time = SaveManager.Instance.LoadString("key_player_ss_share_bonus_get_datetime");
+            var last_time = SaveManager.Instance.LoadString(SaveKeyDefine.KEY_PLAYER_SS_SHARE_BONUS_GET_DATETIME);
             var time_manager = TimeManager.Instance;
             DateTime last_loginDateTime;
 
@@ -154,7 +154,7 @@ namespace Common
             string now_str = time_manager.ToStringForSave(now);
 
             // 保存
-            SaveManager.Instance.SaveString("key_player_ss_share_bonus_get_datetime", now_str);
+            SaveManager.Instance.SaveString(SaveKeyDefine.KEY_PLAYER_SS_SHARE_BONUS_GET_DATETIME, now_str);
         }
     }
 }

@@ -11,7 +11,7 @@ namespace Common
         /// <param name="isEnable"></param>
         public void Save(bool isEnable)
         {
-            SaveManager.Instance.SaveBool("key_post_effect", isEnable);
+            SaveManager.Instance.SaveBool(SaveKeyDefine.KEY_POST_EFFECT, isEnable);
         }
 
         /// <summary>
@@ -22,7 +22,7 @@ namespace Common
         {
             // The defaults true and false are both handed to LoadBoolByOS, which picks between
             // them; Save writes one key regardless of OS.
-            return SaveManager.Instance.LoadBoolByOS("key_post_effect", true, false);
+            return SaveManager.Instance.LoadBoolByOS(SaveKeyDefine.KEY_POST_EFFECT, true, false);
         }
     }
 }

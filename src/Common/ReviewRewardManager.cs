@@ -18,7 +18,7 @@ namespace Common
         /// <returns>true:受け取った</returns>
         public bool IsPlayerGetReward()
         {
-            return SaveManager.Instance.LoadBool("key_player_review_reward_get", false);
+            return SaveManager.Instance.LoadBool(SaveKeyDefine.KEY_PLAYER_REVIEW_REWARD_GET, false);
         }
 
         /// <summary>
@@ -27,7 +27,7 @@ namespace Common
         /// <param name="isGet"></param>
         public void SavePlayerGetReward(bool isGet)
         {
-            SaveManager.Instance.SaveBool("key_player_review_reward_get", isGet);
+            SaveManager.Instance.SaveBool(SaveKeyDefine.KEY_PLAYER_REVIEW_REWARD_GET, isGet);
         }
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace Common
         public bool IsReviewRewardDisplayDate()
         {
             var time_manager = TimeManager.Instance;
-            var display_time = SaveManager.Instance.LoadString("key_review_reward_display_datetime");
+            var display_time = SaveManager.Instance.LoadString(SaveKeyDefine.KEY_REVIEW_REWARD_DISPLAY_DATETIME);
 
             // No saved date counts as due, until SaveReviewRewardDisplayDate first runs.
             if (display_time == string.Empty)
@@ -71,7 +71,7 @@ namespace Common
             var displayDate = now.AddDays(addDay);
             string date_str = time_manager.ToStringForSave(displayDate);
 
-            SaveManager.Instance.SaveString("key_review_reward_display_datetime", date_str);
+            SaveManager.Instance.SaveString(SaveKeyDefine.KEY_REVIEW_REWARD_DISPLAY_DATETIME, date_str);
         }
     }
 }

@@ -89,7 +89,7 @@ namespace CommonBratalia
 		{
 			// With no saved value, the language is Japanese (0). A stored value outside the enum
 			// reaches the default branch and loads English.
-			int lang = SaveManager.Instance.LoadInt("key_setting_language", 0);
+			int lang = SaveManager.Instance.LoadInt(SaveKeyDefine.KEY_SETTING_LANGUAGE, 0);
 			Debug.Log("言語設定ロード: " + (Language)lang);
 			return (Language)lang;
 		}
@@ -134,7 +134,7 @@ namespace CommonBratalia
 		/// <returns></returns>
 		public Language CurrSettingLanguage()
 		{
-			return (Language)SaveManager.Instance.LoadInt("key_setting_language", 0);
+			return (Language)SaveManager.Instance.LoadInt(SaveKeyDefine.KEY_SETTING_LANGUAGE, 0);
 		}
         #endregion
 
@@ -146,7 +146,7 @@ namespace CommonBratalia
 		private void saveSettingLanguage(Language language)
 		{
 			Debug.Log("言語設定セーブ: " + language);
-			SaveManager.Instance.SaveInt("key_setting_language", (int)language);
+			SaveManager.Instance.SaveInt(SaveKeyDefine.KEY_SETTING_LANGUAGE, (int)language);
 		}
 		#endregion
 	}
