@@ -104,9 +104,9 @@ namespace Common
 
             // Whole minutes left, truncated: 125.9 minutes shows as 02 05. Once the target has
             // passed, the values go negative.
-            int sec = (int)diff.TotalMinutes;
-            int min = sec % 60;
-            int hour = sec / 60;
+            int totalMinutes = (int)diff.TotalMinutes;
+            int min = totalMinutes % 60;
+            int hour = totalMinutes / 60;
 
             timeText.SetText(string.Format("{0:D2} {1:D2}", hour, min));
 

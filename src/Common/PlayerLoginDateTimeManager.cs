@@ -101,21 +101,21 @@ namespace Common
         {
             var last_time = SaveManager.Instance.LoadString(SaveKeyDefine.KEY_PLAYER_LOGIN_BONUS_GET_DATETIME);
             var time_manager = TimeManager.Instance;
-            DateTime last_loginDateTime;
+            DateTime last_bonusDateTime;
 
             // String.Emptyだったらログインボーナスの履歴がないので、一日前の時間とする
             if (last_time == string.Empty)
             {
                 // With no bonus history the last grant reads as exactly one day ago.
-                last_loginDateTime = time_manager.Now().AddDays(-1);
+                last_bonusDateTime = time_manager.Now().AddDays(-1);
             }
             else
             {
                 // TimerManager でパース
-                last_loginDateTime = time_manager.ToDateTime(last_time);
+                last_bonusDateTime = time_manager.ToDateTime(last_time);
             }
 
-            return last_loginDateTime;
+            return last_bonusDateTime;
         }
 
         /// <summary>

@@ -128,20 +128,20 @@ namespace Common
         {
             var last_time = SaveManager.Instance.LoadString(SaveKeyDefine.KEY_PLAYER_SS_SHARE_BONUS_GET_DATETIME);
             var time_manager = TimeManager.Instance;
-            DateTime last_loginDateTime;
+            DateTime last_bonusDateTime;
 
             if (last_time == string.Empty)
             {
                 // With no saved grant the last one reads as a day ago, so CanGetReward returns
                 // true on first use.
-                last_loginDateTime = time_manager.Now().AddDays(-1);
+                last_bonusDateTime = time_manager.Now().AddDays(-1);
             }
             else
             {
-                last_loginDateTime = time_manager.ToDateTime(last_time);
+                last_bonusDateTime = time_manager.ToDateTime(last_time);
             }
 
-            return last_loginDateTime;
+            return last_bonusDateTime;
         }
 
 

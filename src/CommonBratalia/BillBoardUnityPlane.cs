@@ -20,7 +20,7 @@ namespace CommonBratalia
 	public class BillBoardUnityPlane : MonoBehaviour
 	{
 		Transform			mTran;
-		Coroutine			billBoardRoutin = null;
+		Coroutine			billBoardRoutine = null;
 		Transform			camTran;
 		const float			IntervalSec = 2.0f;
 		public bool			isRestrictYRot;
@@ -35,20 +35,20 @@ namespace CommonBratalia
 
 			// Unity calls OnEnable before Start, so a loop is already running here with no camera
 			// yet. Stop it so only one loop runs.
-			if(null != billBoardRoutin){
-				StopCoroutine(billBoardRoutin);			
+			if(null != billBoardRoutine){
+				StopCoroutine(billBoardRoutine);			
 			}
-			billBoardRoutin = StartCoroutine( corBillBoard() );
+			billBoardRoutine = StartCoroutine( corBillBoard() );
 		}
 
 
 		//================================================================
 		void OnEnable()
 		{
-			if(null != billBoardRoutin){
-				StopCoroutine(billBoardRoutin);			
+			if(null != billBoardRoutine){
+				StopCoroutine(billBoardRoutine);			
 			}
-			billBoardRoutin = StartCoroutine( corBillBoard() );
+			billBoardRoutine = StartCoroutine( corBillBoard() );
 		}
 
 
@@ -56,8 +56,8 @@ namespace CommonBratalia
 		//================================================================
 		void OnDisable()
 		{
-			if(null !=  billBoardRoutin){
-				StopCoroutine(billBoardRoutin);
+			if(null !=  billBoardRoutine){
+				StopCoroutine(billBoardRoutine);
 			}
 		}
 

@@ -38,14 +38,14 @@ namespace CommonBratalia
 					GameObject.DontDestroyOnLoad (gobj);
 					instance = gobj.AddComponent<FadeManager> ();
 					// Set up right away so image exists before any SetAlpha, Open or Close call.
-					instance.setupCompnent();
+					instance.setupComponent();
 				}
 				return instance;
 			}
 		}
  
 		//----------------------------------------------------------------
-		void setupCompnent()
+		void setupComponent()
 		{
 			// SortingOrder
 			int	sortingOrder = 900;
@@ -161,12 +161,12 @@ namespace CommonBratalia
 			float	diff		= targetAlpha - image.color.a;
 
 			// １秒間のフレーム数
-			float	spf			= 60.0f;
+			float	fps			= 60.0f;
 
 			// Assumes 60 steps a second. Slower frames stretch the fade beyond dur.
-			float	dAlpha		= diff/(dur*spf);	//  = 距離/(時間/1フレームの処理時間);
+			float	dAlpha		= diff/(dur*fps);	//  = 距離/(時間/1フレームの処理時間);
 
-			WaitForSeconds	wait = new WaitForSeconds( 1.0f/spf );
+			WaitForSeconds	wait = new WaitForSeconds( 1.0f/fps );
 			bool	isBreak	= false;
 			while(true){
 				// The flag is checked before the step, so one more step and wait run after

@@ -56,15 +56,15 @@ namespace CommonBratalia
 		{
 			List<TextMeshProUGUI> objList = new List<TextMeshProUGUI>();
 
-			TextMeshProUGUI textObj1 = GetComponent<TextMeshProUGUI>();
-			if( textObj1 != null ){
-				objList.Add( textObj1 );
+			TextMeshProUGUI ownText = GetComponent<TextMeshProUGUI>();
+			if( ownText != null ){
+				objList.Add( ownText );
 			}
 			
 			// true includes inactive children, so hidden texts get the font before they are shown.
-			TextMeshProUGUI[] textObj2 = GetComponentsInChildren<TextMeshProUGUI>(true);
-			for(int i = 0; i < textObj2.Length; i++){
-				objList.Add( textObj2[i] );
+			TextMeshProUGUI[] childTexts = GetComponentsInChildren<TextMeshProUGUI>(true);
+			for(int i = 0; i < childTexts.Length; i++){
+				objList.Add( childTexts[i] );
 			}
 
 			IngameTextManager.Language language = IngameTextManager.Instance.CurrSettingLanguage();

@@ -21,10 +21,10 @@ namespace CommonBratalia
 				{
 					// GlobalTextEditDialogのプレハブを生成
 					var prefab = Resources.Load("_CommonBratalia/Prefabs/CanvasGlobalTextEditDialog") as GameObject;
-					GameObject diarogObj = Instantiate(prefab) as GameObject;
+					GameObject dialogObj = Instantiate(prefab) as GameObject;
 
-					instance = diarogObj.GetComponent<GlobalTextEditDialog>();
-					DontDestroyOnLoad(diarogObj);
+					instance = dialogObj.GetComponent<GlobalTextEditDialog>();
+					DontDestroyOnLoad(dialogObj);
 
 					// 初期化
 					instance.init();

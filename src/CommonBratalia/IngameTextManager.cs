@@ -63,7 +63,7 @@ namespace CommonBratalia
 		/// <summary>
 		/// 任意の言語で初期化
 		/// </summary>
-		/// <param name="lanugage"></param>
+		/// <param name="language"></param>
 		/// <returns></returns>
 		private static IngameTextManager createWithSetting(Language language)
 		{

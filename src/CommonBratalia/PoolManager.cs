@@ -38,7 +38,7 @@ namespace CommonBratalia
 		/// </summary>
 		public void Init(Action cb)
 		{
-			StartCoroutine(initRoutin(cb));
+			StartCoroutine(initRoutine(cb));
 		}
 
 		/// <summary>
@@ -86,7 +86,7 @@ namespace CommonBratalia
 		/// <summary>
 		/// 初期化コルーチン
 		/// </summary>
-		private IEnumerator initRoutin(Action cb)
+		private IEnumerator initRoutine(Action cb)
 		{
 			foreach (PoolSetting poolSetting in poolSettings)
 			{

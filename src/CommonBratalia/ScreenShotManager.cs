@@ -28,7 +28,7 @@ namespace CommonBratalia
         /// <summary>
         /// 保存中かどうか
         /// </summary>
-        private bool isSaveing;
+        private bool isSaving;
 
 		/// <summary>
 		/// デバイスからのイメージパス
@@ -97,13 +97,13 @@ namespace CommonBratalia
         /// </summary>
         private IEnumerator corTakeScreenShot(System.Action<Texture2D> cb, bool isSquare = true)
         {
-            if (isSaveing == true)
+            if (isSaving == true)
             {
                 Debug.LogError("すでにセーブ処理中なので、スクリーンショット処理をリターン");
                 yield break;
             }
 
-            isSaveing = true;
+            isSaving = true;
 
             // スクリーンショット撮影
             yield return new WaitForEndOfFrame();
@@ -126,7 +126,7 @@ namespace CommonBratalia
                 cb(squareTex);
             }
 
-            isSaveing = false;
+            isSaving = false;
         }
 
         /// <summary>
