@@ -159,7 +159,7 @@ namespace Common
         /// </summary>
         /// <returns>The check ad movie ready.</returns>
         private IEnumerator corCheckAdReady(Action cb) {
-            var adManager = SingletonMonoBehaviour<AdManager>.Instance;
+            var adManager = AdManager.Instance;
 
             // Loops with no timeout while no ad is ready, showing the error mark. cb runs only
             // once an ad is ready.

@@ -24,10 +24,9 @@ namespace Common
         /// constructor throw ArgumentOutOfRangeException.
         /// </summary>
         private System.DateTime getDate(ItemDataBase.DateTimeElement dateTimeElem) {
-            var dt = new System.DateTime(
+            return new System.DateTime(
                 dateTimeElem.year, dateTimeElem.month, dateTimeElem.day,
                 dateTimeElem.hour, dateTimeElem.minute, 0);
-            return dt;
         }
 
 

@@ -39,8 +39,8 @@ namespace Common
             // appears and cb never runs.
             StartCoroutine(corCheckAdReady(() => {
 
-                CommonBratalia.GlobalDialog.Instance.DisplaySelectDialog(
-                    SingletonMonoBehaviour<CommonImageDataBase>.Instance.BlueCoin,
+                GlobalDialog.Instance.DisplaySelectDialog(
+                    CommonImageDataBase.Instance.BlueCoin,
                     IngameTextManager.Instance.Dialog.LoginBonus.Main,
                     IngameTextManager.Instance.Dialog.LoginBonus.Confirm,
                     IngameTextManager.Instance.Dialog.LoginBonus.WatchAd,
@@ -79,7 +79,7 @@ namespace Common
         private IEnumerator corCheckAdReady(Action cb) {
 
             var wait = new WaitForSeconds(1f);
-            var adManager = SingletonMonoBehaviour<AdManager>.Instance;
+            var adManager = AdManager.Instance;
 
             while (!adManager.IsReadyAdMovie) {
 

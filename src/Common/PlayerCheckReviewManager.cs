@@ -25,8 +25,7 @@ namespace Common
         /// sessions.
         /// </summary>
         public bool IsPlayerChecked() {
-            var flgAlready = SaveManager.Instance.LoadBool(SaveKeyDefine.KEY_PLAYER_WATCH_REVIEW_DIALOG, false);
-            return flgAlready;
+            return SaveManager.Instance.LoadBool(SaveKeyDefine.KEY_PLAYER_WATCH_REVIEW_DIALOG, false);
         }
 
 

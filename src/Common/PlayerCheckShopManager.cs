@@ -38,8 +38,7 @@ namespace Common
         public bool IsPlayerChecked()
         {
             // Returns false until SavePlayerChecked has stored a value.
-            var is_checked = SaveManager.Instance.LoadBool(SaveKeyDefine.KEY_PLAYER_CHECKED_SHOP, false);
-            return is_checked;
+            return SaveManager.Instance.LoadBool(SaveKeyDefine.KEY_PLAYER_CHECKED_SHOP, false);
         }
 
         /// <summary>

@@ -70,9 +70,7 @@ namespace Common
             var time_manager = TimeManager.Instance;
             // On first launch lastDate is the current time, so the difference is taken from now,
             // not from a stored login.
-            int mins = time_manager.DiffMinutes(lastDate);
-
-            return mins;
+            return time_manager.DiffMinutes(lastDate);
         }
 
         /// <summary>
@@ -141,8 +139,7 @@ namespace Common
         public int LoadLoginCount()
         {
             // With nothing saved the count reads as 1, not 0.
-            var count = SaveManager.Instance.LoadInt(SaveKeyDefine.KEY_PLAYER_LOGIN_COUNT, 1);
-            return count;
+            return SaveManager.Instance.LoadInt(SaveKeyDefine.KEY_PLAYER_LOGIN_COUNT, 1);
         }
 
         public void AddLoginCountAndSave()

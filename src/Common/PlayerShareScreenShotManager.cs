@@ -51,7 +51,7 @@ namespace Common
             element.size = Vector2.one * 200;
 
             // 報酬もらえる場合はコインのスプライトと枚数を入れる
-            var text = is_give_reward ? string.Format(IngameTextManager.Instance.Dialog.SSShareReward.Main, "<sprite=\"coin02ui\" index=0>", 3) :
+            var text = is_give_reward ? string.Format(IngameTextManager.Instance.Dialog.SSShareReward.Main, EmojiTag.RareCoin, 3) :
                 IngameTextManager.Instance.Dialog.SSShare.Main;
             // OK
             var ok_btn_text = is_give_reward ? IngameTextManager.Instance.Dialog.SSShareReward.OKBtn :

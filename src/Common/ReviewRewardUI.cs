@@ -88,7 +88,7 @@ namespace Common
             yield return wait;
             openReviewPage();
             // The dialog canvas is hidden only after the store page has been requested.
-            CommonBratalia.GlobalDialog.Instance.SetActiveCanvas(false);
+            GlobalDialog.Instance.SetActiveCanvas(false);
         }
 
         public void SetActive(bool isActive)

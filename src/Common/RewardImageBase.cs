@@ -29,32 +29,32 @@ namespace Common
         {
             if (eggColorType == RewardPenDnaBase.EggColorType.Normal)
             {
-                return spriteList[2];
+                return spriteList[(int)Type.NormalEgg];
             }
             else if (eggColorType == RewardPenDnaBase.EggColorType.Rare)
             {
-                return spriteList[3];
+                return spriteList[(int)Type.RareEgg];
             }
 
             // Event eggs and any other colour log an error and get the normal egg sprite.
             Debug.LogError("報酬画像取得エラー");
-            return spriteList[2];
+            return spriteList[(int)Type.NormalEgg];
         }
 
         public Sprite GetCoinSprite(MoneyManager.CoinType coinType)
         {
             if(coinType == MoneyManager.CoinType.Normal)
             {
-                return spriteList[0];
+                return spriteList[(int)Type.NormalCoin];
             }
             else if(coinType == MoneyManager.CoinType.Rare)
             {
-                return spriteList[1];
+                return spriteList[(int)Type.RareCoin];
             }
 
             // Other coin types get the normal coin sprite.
             Debug.LogError("報酬画像取得エラー");
-            return spriteList[0];
+            return spriteList[(int)Type.NormalCoin];
         }
     }
 }

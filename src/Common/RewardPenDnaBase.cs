@@ -30,8 +30,7 @@ namespace Common
         {
             // dnaScrObjs is indexed by the Type value, so its order must follow B, A, S, and None
             // (-1) throws. Instantiate returns a copy, leaving the asset unchanged.
-            PenguinDnaElementScrObj dna = Instantiate(dnaScrObjs[(int)type]);
-            return dna;
+            return Instantiate(dnaScrObjs[(int)type]);
         }
 
         public EggColorType GetEggColorType(Type type)

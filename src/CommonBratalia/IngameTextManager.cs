@@ -123,9 +123,7 @@ namespace CommonBratalia
 			var textReader = new StringReader(text.text);
 			var deserializer = new DeserializerBuilder().Build();
 
-			IngameTextManager tmp = deserializer.Deserialize<IngameTextManager>(textReader);
-
-            return tmp;
+			return deserializer.Deserialize<IngameTextManager>(textReader);
 		}
 
 		/// <summary>

@@ -26,7 +26,7 @@ namespace CommonBratalia
 			byte[] src = Encoding.UTF8.GetBytes(json);
 			byte[] dst;
 			// バイナリ配列を暗号化する　
-			SimpleEncryption.EncryptAes(src, out dst);
+			EncryptAes(src, out dst);
 			// 得られたバイナリ配列をbase64文字列にして返す　
 			base64 = Convert.ToBase64String(dst);
 		}
@@ -38,7 +38,7 @@ namespace CommonBratalia
 			byte[] src = Convert.FromBase64String(base64);
 			// 得られたバイナリ配列を複合化する　
 			byte[] dst;
-			SimpleEncryption.DecryptAes(src, out dst);
+			DecryptAes(src, out dst);
 			// 復号化された配列をUTF8でjson文字列にして返す　
 			json = Encoding.UTF8.GetString(dst).Trim('\0');
 		}

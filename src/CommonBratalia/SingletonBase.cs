@@ -11,30 +11,30 @@ namespace CommonBratalia
 		{
 			get
 			{
-				if (SingletonBase<T>.instance == null)
+				if (instance == null)
 				{
-					SingletonBase<T>.instance = SingletonBase<T>.Create(false);
+					instance = Create(false);
 				}
 
-				return SingletonBase<T>.instance;
+				return instance;
 			}
 
 			set
 			{
-				SingletonBase<T>.instance = value;
+				instance = value;
 			}
 		}
 
 		public static T Create(bool isCheckNull = false)
 		{
-			if (isCheckNull == true && SingletonBase<T>.instance != null)
+			if (isCheckNull == true && instance != null)
 			{
-				return SingletonBase<T>.instance;
+				return instance;
 			}
 
-			SingletonBase<T>.instance = new T();
+			instance = new T();
 
-			return SingletonBase<T>.instance;
+			return instance;
 		}
 	}
 }

@@ -16,8 +16,8 @@ namespace World
 
         public override void Init()
         {
-            // Snow only starts in daytime; at night Init does nothing, and nothing in the code
-            // shown starts it later.
+            // Snow only starts in daytime; at night Init does nothing, and nothing
+            // starts it later.
             if(!OneDayTimeManager.Instance.IsDay())
             {
                 return;
