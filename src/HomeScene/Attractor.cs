@@ -28,7 +28,7 @@ namespace HomeScene
         public void MoveBegin(Vector3 pos)
         {
             // Layer 14 is held only while dragging; MoveEnd puts it back on layer 0.
-            gameObject.layer = 14;
+            gameObject.layer = (int)HomeSetting.ObjectLayer.Attractor;
             move(pos);
         }
 
@@ -53,7 +53,7 @@ namespace HomeScene
         /// </summary>
         public void MoveEnd()
         {
-            gameObject.layer = 0;
+            gameObject.layer = (int)HomeSetting.ObjectLayer.Default;
             moveVec.x = mTran.position.x;
             moveVec.y = 2f;
             moveVec.z = mTran.position.z;

@@ -605,7 +605,7 @@ namespace HomeScene {
 
 		//チュートリアルしてるユーザーかどうか
 		bool isConfirmedTutorial() {
-			return SaveManager.Instance.LoadBool("key_player_confirm_tutorial", false);
+			return SaveManager.Instance.LoadBool(SaveKeyDefine.KEY_PLAYER_CONFIRM_TUTORIAL, false);
 		}
 		void onTakeScreenShot() {
 			screenShotManager.TakeScreenShot(tex => {

@@ -45,8 +45,7 @@ namespace HomeScene
         }
 
         /// <summary>
-        /// Unit is not stated here; it is a plain float shared by callers that place things on the
-        /// ground.
+        /// Radius of the ground that destinations and placed things are kept within.
         /// </summary>
         public const float RadiusGround = 19f;
 
@@ -61,9 +60,6 @@ namespace HomeScene
         /// </summary>
         public const int FixPenCount = 5;
 
-        /// <summary>
-        /// Not read by the code shown here; check callers before changing it.
-        /// </summary>
         public const int FixNormalCoinCount = 20;
 
         /// <summary>

@@ -74,17 +74,17 @@ namespace HomeScene
             this.checkPostEffectBtnImage ();
 
 
-            this.footerButtons [0].onClick.AddListener (() => {
+            this.footerButtons [(int)FooterBtnType.Meal].onClick.AddListener (() => {
                 SoundManager.Instance.PlaySe( SoundSeDefine.SE.PonConfirm);
                 // The events are invoked without a null check, so a press before a listener
                 // subscribes throws.
                 this.cbMealBtn.Invoke();
             });
-            this.footerButtons [1].onClick.AddListener (() => {
+            this.footerButtons [(int)FooterBtnType.Wash].onClick.AddListener (() => {
                 SoundManager.Instance.PlaySe( SoundSeDefine.SE.Kin);
                 this.onButtonWash();
             });
-            this.footerButtons [2].onClick.AddListener (() => {
+            this.footerButtons [(int)FooterBtnType.Shop].onClick.AddListener (() => {
                 SoundManager.Instance.PlaySe( SoundSeDefine.SE.PonConfirm);
                 // The mark is cleared and the shop visit saved only on the first press while the
                 // mark is showing, so a repeat press does not save again.
@@ -94,7 +94,7 @@ namespace HomeScene
                 }
                 this.cbShopBtn.Invoke();
             });
-            this.footerButtons [3].onClick.AddListener (() => {
+            this.footerButtons [(int)FooterBtnType.Box].onClick.AddListener (() => {
                 SoundManager.Instance.PlaySe( SoundSeDefine.SE.PonConfirm);
                 this.SetActiveAttentionBox(false);
                 this.cbBoxBtn.Invoke();
@@ -242,8 +242,8 @@ namespace HomeScene
             var nowSprite = nameDispSprites[currTyp];
             this.nameDispTypeChangeButton.image.sprite = nowSprite;
 
-            // Type 0 shows no per-pet labels, so name editing is allowed only for the other types.
-            var isTypEachLabel = currTyp != 0;
+            // Hide shows no per-pet labels, so name editing is allowed only for the other types.
+            var isTypEachLabel = currTyp != (int)PenNameLabelManager.DispType.Hide;
             this.penNameEditButton.interactable = isTypEachLabel;
 
             this.isPermitPenNameEditBtn = isTypEachLabel;

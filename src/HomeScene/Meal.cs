@@ -33,12 +33,12 @@ namespace HomeScene
         }
 
         void OnCollisionEnter(Collision collision) {
-            if (collision.gameObject.tag == "Field") {
+            if (collision.gameObject.tag == HomeSetting.TagField) {
                 // Once the meal has landed on the field it moves to layer 9. The tag string must
                 // match exactly.
-                gameObject.layer = 9;
+                gameObject.layer = (int)HomeSetting.ObjectLayer.Meal;
             }
-            if (collision.gameObject.tag == "BottomPlane") {
+            if (collision.gameObject.tag == HomeSetting.TagBottomPlane) {
                 // Falling onto the bottom plane hides the meal instead of destroying it, so it can
                 // be reused.
                 gameObject.SetActive(false);

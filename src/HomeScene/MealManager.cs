@@ -44,7 +44,7 @@ public class MealManager : MonoBehaviour
         var mm = Common.MoneyManager.Instance;
         // Only charges while the balance is above 50; at 50 or below meals stay free and no save
         // is queued.
-        if(mm.CurrNormalMoney.Value > 50)
+        if(mm.CurrNormalMoney.Value > HomeSetting.FixNormalCoinMealCost)
         {
             mm.SubNormalMoney(1, false);
 

@@ -53,7 +53,7 @@ namespace HomeScene
             var text = IngameTextManager.Instance.Dialog.PenNameEdit ;
             var lang = IngameTextManager.Instance.CurrSettingLanguage() ;
             // Name length limit is 10 letters for English and 6 for all other languages.
-            var maxLetter = lang != IngameTextManager.Language.English ? 6 : 10 ;
+            var maxLetter = lang != IngameTextManager.Language.English ? HomeSetting.PenNameLimit : HomeSetting.PenNameLimitEn ;
 
             GlobalTextEditDialog.Instance.Display( text.Main, text.OKBtn, targetPen.OwnData.Name, text.PlaceHolder, maxLetter, onDecideName, onCancel ) ;
         }

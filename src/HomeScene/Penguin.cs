@@ -230,10 +230,10 @@ public class Penguin : MonoBehaviour
 
         // 振る舞いの初期化
         if(myBehavior == null) myBehavior = tranBody.gameObject.AddComponent<PenguinBehavior>();
-        var paramb = newParamFromData();
+        var param = newParamFromData();
         // Behaviour reports breeding, death and parameter changes through these private handlers,
         // which forward them to the callbacks given to Init.
-        myBehavior.Init(this.transform, tranMoutn, tranHip, bodyRot,penEmo, penguinCollision,onReproduction,onDie,onParamUpdate,myType,paramb);
+        myBehavior.Init(this.transform, tranMoutn, tranHip, bodyRot,penEmo, penguinCollision,onReproduction,onDie,onParamUpdate,myType,param);
 
         // The collision is initialised after the behaviour because it receives that behaviour.
         penguinCollision.Init(myBehavior);
@@ -331,8 +331,8 @@ public class Penguin : MonoBehaviour
     /// </summary>
     public void SyncParam()
     {
-        var paramb = newParamFromData();
-        myBehavior.UpdateParam(paramb);
+        var param = newParamFromData();
+        myBehavior.UpdateParam(param);
     }
 
     /// <summary>
@@ -396,7 +396,7 @@ public class Penguin : MonoBehaviour
     IEnumerator corCheckFormChange()
     {
         // One wait object is reused so each pass of the loop allocates nothing new.
-        WaitForSeconds waitForSec = new WaitForSeconds(3.0f);
+        WaitForSeconds waitForSec = new WaitForSeconds(HomeSetting.PenFormCheckInterval);
 
         float curCreatedTime = 0.0f;
 

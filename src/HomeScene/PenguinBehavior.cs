@@ -331,9 +331,9 @@ namespace HomeScene
         private Vector3 getRandomDestination(bool isLongMove = false)
         {
             Vector3 destination = isLongMove ? VectorManager3D.Instance.RandomLocationXZwithMin(parentTransform.position, RadiusDestination, RadiusDestination * 2f) : VectorManager3D.Instance.RandomLocationXZ(parentTransform.position, RadiusDestination);
-            if (destination.magnitude > 19f)
+            if (destination.magnitude > RadiusGround)
             {
-                destination = destination.normalized * 19f;
+                destination = destination.normalized * RadiusGround;
             }
             return destination;
         }
@@ -1010,17 +1010,17 @@ namespace HomeScene
         /// </summary>
         private void collisionEnter(Collision collision)
         {
-            if (collision.gameObject.tag == "BottomPlane")
+            if (collision.gameObject.tag == TagBottomPlane)
             {
                 die(false);
             }
 
-            if (collision.gameObject.tag == "Meal")
+            if (collision.gameObject.tag == TagMeal)
             {
                 eat(collision.gameObject);
             }
 
-            if (collision.gameObject.tag == "Penguin")
+            if (collision.gameObject.tag == TagPenguin)
             {
                 if (myType == PoolDefine.PooledObjType.Egg)
                 {
@@ -2197,7 +2197,7 @@ namespace HomeScene
         private bool isHungry()
         {
             int diffMin = TimeManager.Instance.DiffMinutes(myParam.mealGetTime);
-            return diffMin > 15 ? true : false;
+            return diffMin > Min15;
         }
 
         //プロダクションを生成

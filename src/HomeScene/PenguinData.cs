@@ -76,19 +76,19 @@ namespace HomeScene
         /// </summary>
         public static PenguinDnaElement RestoreDnaElement(this PenguinData self)
         {
-            var eggColor = new Color(self.DnaFloatList[0], self.DnaFloatList[1], self.DnaFloatList[2]);
-            var childColor = new Color(self.DnaFloatList[3], self.DnaFloatList[4], self.DnaFloatList[5]);
-            var adultColor = new Color(self.DnaFloatList[6], self.DnaFloatList[7], self.DnaFloatList[8]);
+            var eggColor = new Color(self.DnaFloatList[(int)PenguinDnaElement.Def.E01_eggColor_r], self.DnaFloatList[(int)PenguinDnaElement.Def.E02_eggColor_g], self.DnaFloatList[(int)PenguinDnaElement.Def.E03_eggColor_b]);
+            var childColor = new Color(self.DnaFloatList[(int)PenguinDnaElement.Def.E04_childColor_r], self.DnaFloatList[(int)PenguinDnaElement.Def.E05_childColor_g], self.DnaFloatList[(int)PenguinDnaElement.Def.E06_childColor_b]);
+            var adultColor = new Color(self.DnaFloatList[(int)PenguinDnaElement.Def.E07_adultColor_r], self.DnaFloatList[(int)PenguinDnaElement.Def.E08_adultColor_g], self.DnaFloatList[(int)PenguinDnaElement.Def.E09_adultColor_b]);
             // Enum and int genes are stored as floats and truncated back, so they stay exact only
             // as small whole numbers.
-            var shaderNum = (PenguinDnaSetting.ShaderType)self.DnaFloatList[9];
-            var bodyScale = self.DnaFloatList[10];
-            var productType = (Product.ProductType)self.DnaFloatList[11];
-            var productAmount = (int)self.DnaFloatList[12];
-            var hiddenType = (Penguin.HiddenType)self.DnaFloatList[13];
-            var durationToChild = self.DnaFloatList[14];
-            var durationToAdult = self.DnaFloatList[15];
-            var durationToDie = self.DnaFloatList[16];
+            var shaderNum = (PenguinDnaSetting.ShaderType)self.DnaFloatList[(int)PenguinDnaElement.Def.E10_shaderNum];
+            var bodyScale = self.DnaFloatList[(int)PenguinDnaElement.Def.E11_bodyScale];
+            var productType = (Product.ProductType)self.DnaFloatList[(int)PenguinDnaElement.Def.E12_productType];
+            var productAmount = (int)self.DnaFloatList[(int)PenguinDnaElement.Def.E13_productionAmount];
+            var hiddenType = (Penguin.HiddenType)self.DnaFloatList[(int)PenguinDnaElement.Def.E14_hiddenType];
+            var durationToChild = self.DnaFloatList[(int)PenguinDnaElement.Def.E15_durataionToChild];
+            var durationToAdult = self.DnaFloatList[(int)PenguinDnaElement.Def.E16_durataionToAdult];
+            var durationToDie = self.DnaFloatList[(int)PenguinDnaElement.Def.E17_durataionToDie];
 
             PenguinDnaElement dnaElement = new PenguinDnaElement(eggColor, childColor, adultColor,
                      shaderNum, bodyScale, productType, productAmount, hiddenType,
@@ -116,24 +116,24 @@ namespace HomeScene
         public static void InitDnaElement(this PenguinData self, PenguinDnaElement dnaElement)
         {
             float[] dnaList = new float[(int)PenguinDnaElement.Def.Num];
-            dnaList[0] = dnaElement.EggBodyColor.r;
-            dnaList[1] = dnaElement.EggBodyColor.g;
-            dnaList[2] = dnaElement.EggBodyColor.b;
-            dnaList[3] = dnaElement.ChildBodyColor.r;
-            dnaList[4] = dnaElement.ChildBodyColor.g;
-            dnaList[5] = dnaElement.ChildBodyColor.b;
-            dnaList[6] = dnaElement.AdultBodyColor.r;
-            dnaList[7] = dnaElement.AdultBodyColor.g;
-            dnaList[8] = dnaElement.AdultBodyColor.b;
-            dnaList[9] = (int)dnaElement.ShaderType;
-            dnaList[10] = dnaElement.BodyScale;
-            dnaList[11] = (int)dnaElement.ProductType;
-            dnaList[12] = dnaElement.ProductAmount;
-            dnaList[13] = (int)dnaElement.HiddenType;
-            dnaList[14] = dnaElement.DurationToChild;
-            dnaList[15] = dnaElement.DurationToAdult;
+            dnaList[(int)PenguinDnaElement.Def.E01_eggColor_r] = dnaElement.EggBodyColor.r;
+            dnaList[(int)PenguinDnaElement.Def.E02_eggColor_g] = dnaElement.EggBodyColor.g;
+            dnaList[(int)PenguinDnaElement.Def.E03_eggColor_b] = dnaElement.EggBodyColor.b;
+            dnaList[(int)PenguinDnaElement.Def.E04_childColor_r] = dnaElement.ChildBodyColor.r;
+            dnaList[(int)PenguinDnaElement.Def.E05_childColor_g] = dnaElement.ChildBodyColor.g;
+            dnaList[(int)PenguinDnaElement.Def.E06_childColor_b] = dnaElement.ChildBodyColor.b;
+            dnaList[(int)PenguinDnaElement.Def.E07_adultColor_r] = dnaElement.AdultBodyColor.r;
+            dnaList[(int)PenguinDnaElement.Def.E08_adultColor_g] = dnaElement.AdultBodyColor.g;
+            dnaList[(int)PenguinDnaElement.Def.E09_adultColor_b] = dnaElement.AdultBodyColor.b;
+            dnaList[(int)PenguinDnaElement.Def.E10_shaderNum] = (int)dnaElement.ShaderType;
+            dnaList[(int)PenguinDnaElement.Def.E11_bodyScale] = dnaElement.BodyScale;
+            dnaList[(int)PenguinDnaElement.Def.E12_productType] = (int)dnaElement.ProductType;
+            dnaList[(int)PenguinDnaElement.Def.E13_productionAmount] = dnaElement.ProductAmount;
+            dnaList[(int)PenguinDnaElement.Def.E14_hiddenType] = (int)dnaElement.HiddenType;
+            dnaList[(int)PenguinDnaElement.Def.E15_durataionToChild] = dnaElement.DurationToChild;
+            dnaList[(int)PenguinDnaElement.Def.E16_durataionToAdult] = dnaElement.DurationToAdult;
             //出荷までの時間を微調整
-            dnaList[16] = dnaElement.DurationToDie + addRandomDur();
+            dnaList[(int)PenguinDnaElement.Def.E17_durataionToDie] = dnaElement.DurationToDie + addRandomDur();
 
             self.DnaFloatList = dnaList;
         }

@@ -20,7 +20,7 @@ namespace HomeScene
                 return true ;
             }
             var recoSec = TimeManager.Instance.DiffSeconds( createdTime ) ;
-            if( recoSec > dnaElement.DurationToDie * 60f )
+            if( recoSec > dnaElement.DurationToDie * HomeSetting.SecsPerMin )
             {
                 return true ;
             }
@@ -38,7 +38,7 @@ namespace HomeScene
         {
             var diffDay = TimeManager.Instance.DiffDays( mealGetTime ) ;
             // Dies only after more than 7 days have passed since the last meal.
-            return diffDay > 7 ? true : false ;
+            return diffDay > HomeSetting.Day7 ;
         }
 
         /// <summary>
@@ -55,12 +55,12 @@ namespace HomeScene
             recoSec++ ;
             // Adding one second lets a penguin change form exactly at the boundary, instead of one
             // tick later. Durations are minutes × 60, e.g. DurationToAdult 30 means 1800 seconds.
-            if( recoSec > dnaElement.DurationToAdult * 60f )
+            if( recoSec > dnaElement.DurationToAdult * HomeSetting.SecsPerMin )
             {
                 return PooledObjType.Penguin03 ;
             }
             //現在の擬似時間が子供時間ならオス子供
-            else if( recoSec > dnaElement.DurationToChild * 60f )
+            else if( recoSec > dnaElement.DurationToChild * HomeSetting.SecsPerMin )
             {
                 return PooledObjType.Penguin02 ;
             }
@@ -84,11 +84,11 @@ namespace HomeScene
             switch( nowType )
             {
                 case PooledObjType.Penguin01:
-                    return dnaElement.DurationToChild * 60f ;
+                    return dnaElement.DurationToChild * HomeSetting.SecsPerMin ;
                 case PooledObjType.Penguin02:
-                    return dnaElement.DurationToAdult * 60f ;
+                    return dnaElement.DurationToAdult * HomeSetting.SecsPerMin ;
                 case PooledObjType.Penguin03:
-                    return dnaElement.DurationToDie * 60f ;
+                    return dnaElement.DurationToDie * HomeSetting.SecsPerMin ;
                 default:
                     break;
             }

@@ -51,9 +51,9 @@ namespace HomeScene
 			int passedCoe=0;
 			// Minutes since last login set the number of products per creature: under 60 gives 0,
 			// under 1440 (one day) gives 1, and a day or more gives 2.
-			if(passedMin < saveRemainFrameCountMax){
+			if(passedMin < HomeSetting.Min60){
 				passedCoe=0;
-			}else if(passedMin >= saveRemainFrameCountMax && passedMin <1440){
+			}else if(passedMin >= HomeSetting.Min60 && passedMin <HomeSetting.MinADay){
 				passedCoe=1;
 			}else{
 				passedCoe=2;
@@ -89,7 +89,7 @@ namespace HomeScene
 				}
 			}
 			// 経過時間が短い時は少数
-			if(passedCoe==0 && passedMin>15 && productTypeList.Count>0){
+			if(passedCoe==0 && passedMin>HomeSetting.Min15 && productTypeList.Count>0){
 				int currCreateCnt=ranMn.IntRandomRange(0,3);
 				for(int i=0;i<currCreateCnt;i++){
 					// null判定はメソッド内でやってる
@@ -105,7 +105,7 @@ namespace HomeScene
 				}
 			}
 			// スモールプロダクト生成
-			if(passedMin>15){
+			if(passedMin>HomeSetting.Min15){
 				// Small product count is 10 per tier, giving 10, 20 or 30. The cap of 30 holds
 				// this even if more tiers are added.
 				int count=(passedCoe+1)*10;
@@ -188,30 +188,30 @@ namespace HomeScene
 			switch(type){
 			case Product.ProductType.Blue:
 				if(!isFixedType){
-					addNormalCoin(3);
+					addNormalCoin(HomeSetting.ProductCoin_Blue);
 				}else{
-					addNormalCoin(1);
+					addNormalCoin(HomeSetting.FixedProductCoin_Blue);
 				}
 				break;
 			case Product.ProductType.Red:
 				if(!isFixedType){
-					addNormalCoin(4);
+					addNormalCoin(HomeSetting.ProductCoin_Red);
 				}else{
-					addNormalCoin(2);
+					addNormalCoin(HomeSetting.FixedProductCoin_Red);
 				}
 				break;
 			case Product.ProductType.Purple:
 				if(!isFixedType){
-					addNormalCoin(5);
+					addNormalCoin(HomeSetting.ProductCoin_Purple);
 				}else{
-					addNormalCoin(2);
+					addNormalCoin(HomeSetting.FixedProductCoin_Purple);
 				}
 				break;
 			case Product.ProductType.Yellow:
 				if(!isFixedType){
-					addNormalCoin(6);
+					addNormalCoin(HomeSetting.ProductCoin_Yellow);
 				}else{
-					addNormalCoin(3);
+					addNormalCoin(HomeSetting.FixedProductCoin_Yellow);
 				}
 				break;
 			}
@@ -279,7 +279,7 @@ namespace HomeScene
 			currSmallProductGetCnt++;
 			// Every third small product gives one coin, and the count carries over between
 			// pickups.
-			if(currSmallProductGetCnt>=3){
+			if(currSmallProductGetCnt>=HomeSetting.SmallProduct_Rate){
 				currSmallProductGetCnt=0;
 				addNormalCoin(1);
 			}

@@ -24,7 +24,7 @@ namespace HomeScene
             penLvDataList.Clear() ;
             // An empty string from the save store means nothing is saved yet, and the table stays
             // empty.
-            var json = SaveManager.Instance.LoadString("key_population_lv_table") ;
+            var json = SaveManager.Instance.LoadString(SaveKeyDefine.KEY_POPULATION_LV_TABLE) ;
             if( json != string.Empty )
             {
                 var data = JsonUtility.FromJson<PopulationLvData>( json ) ;
@@ -142,7 +142,7 @@ namespace HomeScene
             var saveData = new PopulationLvData( datas ) ;
             var jsonStr = JsonUtility.ToJson( saveData ) ;
 
-            SaveManager.Instance.SaveString( "key_population_lv_table", jsonStr ) ;
+            SaveManager.Instance.SaveString( SaveKeyDefine.KEY_POPULATION_LV_TABLE, jsonStr ) ;
             Debug.Log( "### ペンギンデータレベルテーブル Json saved: " + jsonStr ) ;
         }
 
@@ -155,7 +155,7 @@ namespace HomeScene
             var penDatas = new List<PenguinLvData>() ;
             var saveData = new PopulationLvData( penDatas.ToArray() ) ;
             var jsonStr = JsonUtility.ToJson( saveData ) ;
-            SaveManager.Instance.SaveString( "key_population_lv_table", jsonStr ) ;
+            SaveManager.Instance.SaveString( SaveKeyDefine.KEY_POPULATION_LV_TABLE, jsonStr ) ;
             Debug.Log( "@@@@@@@@@@@@@@@ レベルデータリセット" ) ;
         }
     }

@@ -116,7 +116,7 @@ namespace HomeScene
 		private void OnCollisionEnter(Collision collision)
 		{
 			// 地面に接触したら非表示に
-			if(collision.gameObject.tag == "BottomPlane"){
+			if(collision.gameObject.tag == HomeSetting.TagBottomPlane){
 				// フェード出現中は無視
 				if(isFadeAppearing){
 					return;

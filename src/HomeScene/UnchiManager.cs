@@ -48,11 +48,11 @@ namespace HomeScene
 			int passedCoe=0;
 			// Minutes since last login set the count per creature: under 15 gives 0, under 60
 			// gives 1, under a day gives 2, and a day or more gives 3.
-			if(passedMin < 15){
+			if(passedMin < HomeSetting.Min15){
 				passedCoe=0;
-			}else if(passedMin >=15 && passedMin <60){
+			}else if(passedMin >=HomeSetting.Min15 && passedMin <HomeSetting.Min60){
 				passedCoe=1;
-			}else if(passedMin >=60 && passedMin <1440){
+			}else if(passedMin >=HomeSetting.Min60 && passedMin <HomeSetting.MinADay){
 				passedCoe=2;
 			}else{
 				passedCoe=3;
