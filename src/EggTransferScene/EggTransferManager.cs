@@ -234,7 +234,7 @@ public class EggTransferManager : SceneBase {
             penData.PartnerId = trPenData.PartnerId;
 
             //作成時間生成
-            PenginDataExtend.InitCreatedTimeStr (penData);
+            PenguinDataExtend.InitCreatedTimeStr (penData);
 
             //リストにつめる
             penDatas.Add (penData);

@@ -81,9 +81,7 @@ namespace HomeScene
             }
 
             SpriteRenderer spriteRen = spriteTran.GetComponent<SpriteRenderer>();
-            Color c = new Color();
-
-            c = spriteRen.color;
+            Color c = spriteRen.color;
             var alpha = c.a;
 
             // Alpha drops by 0.004 per frame, so a fully opaque sprite takes about 250 frames

@@ -15,7 +15,7 @@ namespace HomeScene
         private void Start()
         {
             // Without a parent Penguin, or with any other type, the position is left unchanged.
-            var parentPen = GetComponentInParent<HomeScene.Penguin>();
+            var parentPen = GetComponentInParent<Penguin>();
             if (parentPen != null)
             {
                 switch(parentPen.MyType)

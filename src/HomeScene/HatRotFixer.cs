@@ -10,7 +10,7 @@ namespace HomeScene
     {
         private void Start()
         {
-            var parentPen = GetComponentInParent<HomeScene.Penguin>();
+            var parentPen = GetComponentInParent<Penguin>();
             if (parentPen != null)
             {
                 var mTran = transform;

@@ -57,10 +57,10 @@ namespace HomeScene
         /// </summary>
         public void ChangePosetEffectEnable()
         {
-            var instance = CommonBratalia.SingletonBase<PostEffectManager>.Instance;
-            var isEnable = instance.IsPostEffectEnable();
+            var postEffectMan = PostEffectManager.Instance;
+            var isEnable = postEffectMan.IsPostEffectEnable();
 
-            instance.Save(!isEnable);
+            postEffectMan.Save(!isEnable);
             postProcessing.enabled = !isEnable;
         }
 
@@ -78,8 +78,7 @@ namespace HomeScene
         /// </summary>
         public void ZoomIn(float addVal)
         {
-            Vector3 posVector = Vector3.zero;
-            posVector = mTran.localPosition;
+            Vector3 posVector = mTran.localPosition;
             posVector.z += addVal;
             posVector.y += -addVal;
             mTran.localPosition = posVector;

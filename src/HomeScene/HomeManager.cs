@@ -53,7 +53,7 @@ namespace HomeScene {
 		EventNotice.EventNoticeManager eventNoticeMan;
 		TutorialScene.TutorialManager tutoMan;
 		RewardImageBase rewardImageBase;
-		EggTransferScene.EggTransferManager eggTransfetMan;
+		EggTransferScene.EggTransferManager eggTransferMan;
 		NengoCapture.NengoCaptureManager nengoCaptureMan;
 
         bool isLoadDone;
@@ -113,21 +113,21 @@ namespace HomeScene {
 
 
 			//広告の初期化
-			SingletonMonoBehaviour<AdManager>.Instance.cbFinished = (AdManager.RewardType type) => { onFinishedPlayAdMovie(type); };
-			SingletonMonoBehaviour<AdManager>.Instance.cbFailed = (AdManager.RewardType type) => { onFailedPlayAdMovie(type); };
-			SingletonMonoBehaviour<AdManager>.Instance.cbUserClose = (AdManager.RewardType type) => { onUserCloseAdMovie(type); };
-			SingletonMonoBehaviour<AdManager>.Instance.cbStarted = (AdManager.RewardType type) => { onStartAdMovie(type); };
-			SingletonMonoBehaviour<AdManager>.Instance.Init();
+			AdManager.Instance.cbFinished = (AdManager.RewardType type) => { onFinishedPlayAdMovie(type); };
+			AdManager.Instance.cbFailed = (AdManager.RewardType type) => { onFailedPlayAdMovie(type); };
+			AdManager.Instance.cbUserClose = (AdManager.RewardType type) => { onUserCloseAdMovie(type); };
+			AdManager.Instance.cbStarted = (AdManager.RewardType type) => { onStartAdMovie(type); };
+			AdManager.Instance.Init();
 
 			adPresentMan.Init( () => {
 				GlobalDialog.Instance.DisplayConfirmDialog(
-					SingletonMonoBehaviour<CommonImageDataBase>.Instance.Present,
+					CommonImageDataBase.Instance.Present,
 					IngameTextManager.Instance.Dialog.AdPresent.Main,
 					IngameTextManager.Instance.Dialog.AdPresent.OKBtn,
 					() => {
 						SoundManager.Instance.PlaySe(SoundSeDefine.SE.PonConfirm);
 
-						SingletonMonoBehaviour<AdManager>.Instance.PlayAdMovie(AdManager.RewardType.AdPresent);
+						AdManager.Instance.PlayAdMovie(AdManager.RewardType.AdPresent);
 					},
 					() => {
 						SoundManager.Instance.PlaySe(SoundSeDefine.SE.PonCancel);
@@ -141,9 +141,9 @@ namespace HomeScene {
 			// Each yield return null spreads the initialisation over separate frames.
 			yield return null;
 
-			SingletonMonoBehaviour<ItemNameTable>.Instance.Init();
-			SingletonMonoBehaviour<ItemDataBase>.Instance.Init();
-			SingletonMonoBehaviour<RewardDataBase>.Instance.Init();
+			ItemNameTable.Instance.Init();
+			ItemDataBase.Instance.Init();
+			RewardDataBase.Instance.Init();
 
 
 
@@ -170,7 +170,7 @@ namespace HomeScene {
 				// The share reward is granted only when the player confirmed sharing. The camera
 				// button is re-enabled either way.
 				if (playerShareScreenShotManager.IsPlayerConfirmShare) {
-					onGetSSShareReward(SingletonMonoBehaviour<RewardDataBase>.Instance.GetSSShareReward());
+					onGetSSShareReward(RewardDataBase.Instance.GetSSShareReward());
 					homeUI.SetActiveAttentionCam(false);
 				}
 
@@ -263,10 +263,10 @@ namespace HomeScene {
 			});
 			SceneLoader.Instance.LoadSceneAsyncAdditive("SceneEggTransfer", (SceneBase sceneBase) => {
 
-				eggTransfetMan = sceneBase as EggTransferManager;
-				eggTransfetMan.cbImport = (PopulationData pd) => { createPopulationFromTransferData(pd); };
-				eggTransfetMan.Init();
-				eggTransfetMan.SetActive(false);
+				eggTransferMan = sceneBase as EggTransferManager;
+				eggTransferMan.cbImport = (PopulationData pd) => { createPopulationFromTransferData(pd); };
+				eggTransferMan.Init();
+				eggTransferMan.SetActive(false);
 			});
 
 			yield return null;
@@ -390,15 +390,15 @@ namespace HomeScene {
 			}
 		}
 		void requestLoginBonusDialog() {
-			System.Action nomalRewardCb = () => {
+			System.Action normalRewardCb = () => {
 				SoundManager.Instance.PlaySe(SoundSeDefine.SE.PonConfirm);
-				onGetLoginBonus(SingletonMonoBehaviour<RewardDataBase>.Instance.GetLoginBonus(false));
+				onGetLoginBonus(RewardDataBase.Instance.GetLoginBonus(false));
 				interactableBtnsLoginDialog(true);
 			};
 			System.Action adRewardCb = () => {
 				SoundManager.Instance.PlaySe(SoundSeDefine.SE.PonConfirm);
 
-				SingletonMonoBehaviour<AdManager>.Instance.PlayAdMovie(AdManager.RewardType.LoginBonus);
+				AdManager.Instance.PlayAdMovie(AdManager.RewardType.LoginBonus);
 			};
 
 			loginBonusManager.RequestShowDialog(() => {
@@ -409,7 +409,7 @@ namespace HomeScene {
 				} else {
 					loginBonusManager.SetActiveDialog(false);
 				}
-			}, nomalRewardCb, adRewardCb);
+			}, normalRewardCb, adRewardCb);
 		}
 		void interactableBtnsLoginDialog(bool isInteractable) {
 			homeUI.InteractableUsualBtns(isInteractable);
@@ -455,7 +455,7 @@ namespace HomeScene {
 			homeUI.SetActive(true);
 			homeUI.InteractableUsualBtns(false);
 
-			ItemDataBase.ItemParam itemParam = SingletonMonoBehaviour<ItemDataBase>.Instance.GetItemParam(itemNo);
+			ItemDataBase.ItemParam itemParam = ItemDataBase.Instance.GetItemParam(itemNo);
 			MoneyManager moneyMan = MoneyManager.Instance;
 
 			//エラー処理
@@ -504,8 +504,8 @@ namespace HomeScene {
 			playerShareScreenShotManager.SaveSSShareBonusGetTime();
 		}
 		void onGetReviewReward() {
-			RewardDataBase.RewardParam itemRewardParam = SingletonMonoBehaviour<RewardDataBase>.Instance.GetReviewReward();
-			Sprite sprite = SingletonMonoBehaviour<ItemDataBase>.Instance.GetItemParam(itemRewardParam.itemNo).sprite;
+			RewardDataBase.RewardParam itemRewardParam = RewardDataBase.Instance.GetReviewReward();
+			Sprite sprite = ItemDataBase.Instance.GetItemParam(itemRewardParam.itemNo).sprite;
 			// Review rewards use a 1.0 second delay before the dialog, longer than the 0.1
 			// default.
 			getReward(itemRewardParam, sprite, 1.0f);
@@ -545,7 +545,7 @@ namespace HomeScene {
 			} else if (rewardParam.type == RewardDataBase.Type.Item) {
 				ItemData itemData = ItemDataManager.Instance.CreateItemData(rewardParam.itemNo);
 				ItemDataListManager.Instance.AddItemData(itemData);
-				secondLineTxt = SingletonMonoBehaviour<ItemDataBase>.Instance.GetItemParam(rewardParam.itemNo).name;
+				secondLineTxt = ItemDataBase.Instance.GetItemParam(rewardParam.itemNo).name;
 			}
 
 			//イメージダイアログを表示、増加の処理も
@@ -595,7 +595,7 @@ namespace HomeScene {
 			adPresentMan.SetActiveUI(true);
 			// Only closing a login bonus ad grants the ad-boosted bonus.
 			if (rewardType == AdManager.RewardType.LoginBonus) {
-				onGetLoginBonus(SingletonMonoBehaviour<RewardDataBase>.Instance.GetLoginBonus(true));
+				onGetLoginBonus(RewardDataBase.Instance.GetLoginBonus(true));
 			}
 			interactableBtnsLoginDialog(true);
 
@@ -651,12 +651,12 @@ namespace HomeScene {
 			}
 		}
 		void transitionToLogoScene() {
-			disableControler();
+			disableController();
 			SceneManager.LoadScene("SceneBrataliaLogo");
 		}
 
 		void transitionToLanguageSettingScene() {
-			disableControler();
+			disableController();
 			SceneManager.LoadScene("SceneLanguageSelect");
 		}
 
@@ -664,7 +664,7 @@ namespace HomeScene {
 		/// Touch, buttons, slot UI, shop UI and global dialog canvases are all turned off before a
 		/// synchronous scene load, so no input reaches this scene while it is being replaced.
 		/// </summary>
-		void disableControler() {
+		void disableController() {
 			HomeTouchManager.Instance.SetPermit(false);
 			homeUI.InteractableUsualBtns(false);
 			itemSlotMan.SetInteractableSlotBtns(false);
@@ -676,14 +676,14 @@ namespace HomeScene {
 			GlobalTextEditDialog.Instance.SetActiveCanvas(false);
 		}
 		void onEggTransferBtn() {
-			eggTransfetMan.Setup(population.GetPopulationData());
-			eggTransfetMan.Open();
+			eggTransferMan.Setup(population.GetPopulationData());
+			eggTransferMan.Open();
 		}
-		void createPopulationFromTransferData(PopulationData transferedData) {
+		void createPopulationFromTransferData(PopulationData transferredData) {
 			// After importing, the level table and item relations are reset and the game restarts
 			// from the logo scene, so every system reloads from the saved transferred data.
-			population.SaveTranferedPopulationData(transferedData);
-			SingletonBase<PenguinLvTable>.Instance.Reset();
+			population.SaveTransferredPopulationData(transferredData);
+			PenguinLvTable.Instance.Reset();
 			ItemDataListManager.Instance.ResetItemRelation();
 			transitionToLogoScene();
 		}

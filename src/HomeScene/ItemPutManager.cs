@@ -90,13 +90,13 @@ namespace HomeScene
                 currItemNo = equipFunitData.No;
                 currItemId = equipFunitData.Id;
 
-                var prefab    = SingletonMonoBehaviour<ItemDataBase>.Instance.GetItemParam(currItemNo).prefab;
-                var funiture  = Instantiate(prefab).GetComponent<Furniture>();
-                funiture.Init(currItemId);
-                funiture.transform.position = new Vector3(equipFunitData.px, equipFunitData.py, equipFunitData.pz);
-                funiture.transform.rotation = Quaternion.AngleAxis(equipFunitData.yRot, Vector3.up);
-                funiture.transform.SetParent(furnitureParent);
-                equipedFunitList.Add(funiture);
+                var prefab    = ItemDataBase.Instance.GetItemParam(currItemNo).prefab;
+                var furniture  = Instantiate(prefab).GetComponent<Furniture>();
+                furniture.Init(currItemId);
+                furniture.transform.position = new Vector3(equipFunitData.px, equipFunitData.py, equipFunitData.pz);
+                furniture.transform.rotation = Quaternion.AngleAxis(equipFunitData.yRot, Vector3.up);
+                furniture.transform.SetParent(furnitureParent);
+                equipedFunitList.Add(furniture);
 
                 // Restored items are never treated as held, so no check loop or touch move applies
                 // to them.
@@ -118,7 +118,7 @@ namespace HomeScene
                 currItemNo = equipCarpetData.No;
                 currItemId = equipCarpetData.Id;
 
-                var prefab    = SingletonMonoBehaviour<ItemDataBase>.Instance.GetItemParam(currItemNo).prefab;
+                var prefab    = ItemDataBase.Instance.GetItemParam(currItemNo).prefab;
                 var carpet    = Instantiate(prefab).GetComponent<Carpet>();
                 carpet.Init(currItemId);
                 carpet.transform.position = new Vector3(equipCarpetData.px, equipCarpetData.py, equipCarpetData.pz);
@@ -138,7 +138,7 @@ namespace HomeScene
         /// Item types other than hat, furniture and carpet leave curMode unchanged and open no UI.
         /// </summary>
         public void readyPutItem(int no, int id) {
-            var i = SingletonMonoBehaviour<ItemDataBase>.Instance.GetItemParam(no); 
+            var i = ItemDataBase.Instance.GetItemParam(no); 
             currItemNo = no;
             currItemId = id;
             if (i.type == ItemDataBase.Type.Hat) {
@@ -172,7 +172,7 @@ namespace HomeScene
             if (type == ItemDataBase.Type.Hat) {
                 removeHat(currItemId, true);
             } else if (type == ItemDataBase.Type.Furniture) {
-                removeFurniure();
+                removeFurniture();
             } else if (type == ItemDataBase.Type.Carpet) {
                 removeCarpet();
             } else if (type == ItemDataBase.Type.BackGround) {
@@ -194,7 +194,7 @@ namespace HomeScene
             }
             resetCursor(pen);
         }
-        private void removeFurniure() {
+        private void removeFurniture() {
             // First throws if no equipped furniture has this id, so the id must be one that is
             // currently placed.
             currFurniture = equipedFunitList.First(f => f.Id == currItemId);
@@ -236,7 +236,7 @@ namespace HomeScene
             itemPutUI.Setup(Mode.Furniture);
             itemPutUI.SetActive(true);
 
-            var prefab    = SingletonMonoBehaviour<ItemDataBase>.Instance.GetItemParam(currItemNo).prefab;
+            var prefab    = ItemDataBase.Instance.GetItemParam(currItemNo).prefab;
             currFurniture = Instantiate(prefab).GetComponent<Furniture>();
             currFurniture.Init(currItemId);
             currFurniture.PickUp();
@@ -248,7 +248,7 @@ namespace HomeScene
             itemPutUI.Setup(Mode.Furniture);
             itemPutUI.SetActive(true);
 
-            var prefab    = SingletonMonoBehaviour<ItemDataBase>.Instance.GetItemParam(currItemNo).prefab;
+            var prefab    = ItemDataBase.Instance.GetItemParam(currItemNo).prefab;
             currCarpet    = Instantiate(prefab).GetComponent<Carpet>();
             currCarpet.Init(currItemId);
             currCarpet.PickUp();
@@ -303,15 +303,15 @@ namespace HomeScene
             itemPutUI.SetInteractableDecideBtn(!isCollisionExist);
         }
         private void checkCarpetPosition() {
-            var isInOp = false;
+            var isOutOfRange = false;
             // Carpets do no collision test, only this range check. The limit is 21, one unit
             // looser than for furniture.
             if (currCarpet.MTran.position.magnitude > 21f) {
-                isInOp = true;
+                isOutOfRange = true;
             }
-            var mat = isInOp ? matNg: matOk;
+            var mat = isOutOfRange ? matNg: matOk;
             currCarpet.SetMaterial(mat);
-            itemPutUI.SetInteractableDecideBtn(!isInOp);
+            itemPutUI.SetInteractableDecideBtn(!isOutOfRange);
         }
         private void onDecide() {
             if (curMode == Mode.Hat) {
@@ -339,7 +339,7 @@ namespace HomeScene
             close();
         }
         public void SetHat(int id, int no, Penguin pen, bool isSave) {
-            var prefab    = SingletonMonoBehaviour<ItemDataBase>.Instance.GetItemParam(no).prefab;
+            var prefab    = ItemDataBase.Instance.GetItemParam(no).prefab;
             var hat       = Instantiate(prefab).GetComponent<Hat>();
             hat.Init(id);
             pen.SetHat(hat, isSave);

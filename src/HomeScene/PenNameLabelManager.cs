@@ -151,8 +151,8 @@ namespace HomeScene
         {
             // Always takes a free label. Calling this twice for the same penguin gives it two
             // labels.
-            var labelPrefab = getCanUseLabel() ;
-            labelPrefab.SetInfo( pen.OwnData.Name, pen.Lv, pen.OwnData.Id, pen.TranNameLabel ) ;
+            var label = getCanUseLabel() ;
+            label.SetInfo( pen.OwnData.Name, pen.Lv, pen.OwnData.Id, pen.TranNameLabel ) ;
         }
 
         /// <summary>

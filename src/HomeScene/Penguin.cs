@@ -408,7 +408,7 @@ public class Penguin : MonoBehaviour
             // game also counts.
             if (curCreatedTime > util.GetChangeFormDurSec(myType,myDna.DnaElement))
             {
-                myBehavior.StopCorbehavior();
+                myBehavior.StopCorBehavior();
                 cbChangeForm();
                 // Ends this loop after it has stopped the behaviour and raised the form change,
                 // so the change happens only once.

@@ -164,8 +164,8 @@ namespace HomeScene
 
             // Seeds both lists by filling them with the saved ids, so a later single touch from
             // the same penguin is enough to match the run at the front.
-            addPenIdTolist(tokimekiPenIdList, TokimekiIdLength, myParam.likePenId, TokimekiIdLength);
-            addPenIdTolist(hatePenIdList, HateIdLength, myParam.hatePenId, HateIdLength);
+            addPenIdToList(tokimekiPenIdList, TokimekiIdLength, myParam.likePenId, TokimekiIdLength);
+            addPenIdToList(hatePenIdList, HateIdLength, myParam.hatePenId, HateIdLength);
 
             // Penguin03 follows from 10% further away.
             RPursue = myType == PoolDefine.PooledObjType.Penguin03 ? 4f * 1.1f : 4f;
@@ -203,7 +203,7 @@ namespace HomeScene
             importantBehaviorRoutine = StartCoroutine(corCheckImportantBehaviorSeq());
         }
 
-        public void StopCorbehavior()
+        public void StopCorBehavior()
         {
             if(behaviorRoutine != null)
             {
@@ -649,13 +649,11 @@ namespace HomeScene
         /// </summary>
         private IEnumerator corBound(System.Action cb, int boundCount = 60)
         {
-            int boundLoop = 0;
             for (int calcVelocityInterval = 0; calcVelocityInterval < boundCount; calcVelocityInterval++)
             {
 
                 if (calcVelocityInterval % 3 == 0)
                 {
-                    boundLoop++;
                     changeScale();
                 }
 
@@ -728,7 +726,7 @@ namespace HomeScene
                     }
                     if(curBehaviorType == BehaviorType.MoveToAttractor)
                     {
-                        checkAwareNoAttactor();
+                        checkAwareNoAttractor();
                     }
                     if (curBehaviorType == BehaviorType.MoveToMeal)
                     {
@@ -845,7 +843,7 @@ namespace HomeScene
                                             if (this.curBehaviorType != BehaviorType.Unchi)
                                             {
                                                 prepareUnchi();
-                                            };
+                                            }
                                             if (this.curBehaviorType == BehaviorType.Unchi)
                                             {
                                                 //すでに開始済み
@@ -1000,7 +998,7 @@ namespace HomeScene
         /// </summary>
         void die(bool isRemainGhost)
         {
-            StopCorbehavior();
+            StopCorBehavior();
             cbDie(isRemainGhost);
             this.parentTransform.gameObject.SetActive(false);
         }
@@ -1067,8 +1065,8 @@ namespace HomeScene
 
             int changeScaleInterval = 0;
             Transform targetTran = this.curTargetObj.transform;
-            Vector3 dstVec = default(Vector3);
-            Vector3 addVec = default(Vector3);
+            Vector3 dstVec = Vector3.zero;
+            Vector3 addVec = Vector3.zero;
             while (true)
             {
                 if (curTargetObj == null)
@@ -1168,7 +1166,7 @@ namespace HomeScene
             // droppings. The outcome waits in stomachList until prepareProduction or prepareUnchi
             // uses it, in order.
             float randomUnchi = RandomManager.Instance.FloatRandomRange(0f, 1f);
-            bool isStomachProduction = randomUnchi <= 0.78 ? true : false;
+            bool isStomachProduction = randomUnchi <= 0.78;
             stomachList.Add(isStomachProduction);
 
             if (isStomachProduction)
@@ -1282,7 +1280,7 @@ namespace HomeScene
 
             // Returns true when this penguin was also the previous entry, so two touches in a row
             // from the same one set it as the liked penguin.
-            bool isTokimeki = addPenIdTolist(tokimekiPenIdList, TokimekiIdLength, pen.OwnData.Id, 1);
+            bool isTokimeki = addPenIdToList(tokimekiPenIdList, TokimekiIdLength, pen.OwnData.Id, 1);
             if (isTokimeki)
             {
                 // The front of the list is the id just inserted, so this adopts the touching
@@ -1345,7 +1343,7 @@ namespace HomeScene
 
             // Same run rule as the tokimeki list: two unfriendly touches in a row from one penguin
             // make it the hated penguin.
-            bool wasHate = addPenIdTolist(hatePenIdList, HateIdLength, pen.OwnData.Id, 1);
+            bool wasHate = addPenIdToList(hatePenIdList, HateIdLength, pen.OwnData.Id, 1);
             if (wasHate)
             {
                 myParam.hatePenId = hatePenIdList[0];
@@ -1353,7 +1351,7 @@ namespace HomeScene
                 // tokimeki history is cleared with -1.
                 if (myParam.likePenId == myParam.hatePenId)
                 {
-                    addPenIdTolist(tokimekiPenIdList, TokimekiIdLength, -1, TokimekiIdLength);
+                    addPenIdToList(tokimekiPenIdList, TokimekiIdLength, -1, TokimekiIdLength);
                     myParam.likePenId = -1;
                 }
                 cbParamUpdate(myParam);
@@ -1639,7 +1637,7 @@ namespace HomeScene
         /// Inserting with insertCount equal to listLength fills the whole list with one id, so it
         /// resets the history to a single value, including -1 to clear it.
         /// </summary>
-        private bool addPenIdTolist(List<int> list, int listLength, int penId, int insertCount)
+        private bool addPenIdToList(List<int> list, int listLength, int penId, int insertCount)
         {
             int i;
             for (i = 0; i < insertCount; i++)
@@ -1683,8 +1681,8 @@ namespace HomeScene
         /// </summary>
         private void awareOtherLike()
         {
-            float reproRandDenom = RandomManager.Instance.FloatRandomRange(0, 1f);
-            if (reproRandDenom < 0.66f)
+            float rand = RandomManager.Instance.FloatRandomRange(0, 1f);
+            if (rand < 0.66f)
             {
                 return;
             }
@@ -1749,8 +1747,8 @@ namespace HomeScene
         /// </summary>
         private void awareOther()
         {
-            float randomDenom = RandomManager.Instance.FloatRandomRange(0f, 1f);
-            if (randomDenom > rateReproduction)
+            float rand = RandomManager.Instance.FloatRandomRange(0f, 1f);
+            if (rand > rateReproduction)
             {
                 return;
             }
@@ -1776,9 +1774,9 @@ namespace HomeScene
                     continue;
                 }
 
-                Debug.Log("興味を示す:" + col.transform.gameObject);
+                Debug.Log("興味を示す:" + col.gameObject);
                 curBehaviorType = BehaviorType.AwareOther;
-                curTargetObj = col.gameObject.transform.gameObject;
+                curTargetObj = col.gameObject;
 
                 return;
             }
@@ -2010,7 +2008,7 @@ namespace HomeScene
         /// <summary>
         /// While moving to an attractor the walk is cancelled if none remain within 15.
         /// </summary>
-        private void checkAwareNoAttactor()
+        private void checkAwareNoAttractor()
         {
             Collider[] cols = getAroundCols(parentTransform.position, AwareAttractorRadius, ObjectLayer.Attractor);
             if (cols.Length > 0)
@@ -2086,8 +2084,8 @@ namespace HomeScene
 
             int changeScaleInterval = 0;
             Transform targetTran = this.curTargetObj.transform;
-            Vector3 dstVec = default(Vector3);
-            Vector3 addVec = default(Vector3);
+            Vector3 dstVec = Vector3.zero;
+            Vector3 addVec = Vector3.zero;
             while (true)
             {
                 if (curTargetObj == null)
@@ -2158,22 +2156,21 @@ namespace HomeScene
 
         private IEnumerator corTouchBound(System.Action cb)
         {
-            Vector3 oriScale = Vector3.one;
-            oriScale = myScale;
+            Vector3 scale = myScale;
             float speed = 0.1f;
 
             for (int i = 0;i < 2;i++)
             {
-                while (oriScale.y > TouchBoundScaleY)
+                while (scale.y > TouchBoundScaleY)
                 {
-                    oriScale.y -= speed;
-                    mTransform.localScale = oriScale;
+                    scale.y -= speed;
+                    mTransform.localScale = scale;
                     yield return null;
                 }
-                while (oriScale.y < myScale.y + 0.2f)
+                while (scale.y < myScale.y + 0.2f)
                 {
-                    oriScale.y += speed;
-                    mTransform.localScale = oriScale;
+                    scale.y += speed;
+                    mTransform.localScale = scale;
                     yield return null;
                 }
             }

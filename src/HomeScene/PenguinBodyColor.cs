@@ -64,7 +64,7 @@ namespace HomeScene
         private Material[] getMaterials(PooledObjType penguinType, PenguinDna penguinDna)
         {
             PenguinDnaSetting.ShaderType shaderType = penguinDna.DnaElement.ShaderType;
-            Material baseMat = SingletonMonoBehaviour<PenguinMatHolder>.Instance.GetMaterial(shaderType);
+            Material baseMat = PenguinMatHolder.Instance.GetMaterial(shaderType);
             // Both materials are fresh copies of the shader's base material, so setting a colour
             // never changes the base.
             Material eggMat = new Material(baseMat);
@@ -79,8 +79,8 @@ namespace HomeScene
                 eggMat.color = penguinDna.BodyColor(penguinType);
                 eggMat = checkRegister(eggMat);
                 Destroy(bodyMat);
-                Material[] mats1 = { eggMat };
-                return mats1;
+                Material[] eggMats = { eggMat };
+                return eggMats;
             }
 
             eggMat.color = Color.white;

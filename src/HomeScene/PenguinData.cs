@@ -56,7 +56,7 @@ namespace HomeScene
             PenguinDatas = penguinDatas;
         }
     }
-    public static class PenginDataExtend
+    public static class PenguinDataExtend
     {
         #region Getter
         public static DateTime CreatedTime(this PenguinData self)

@@ -33,11 +33,11 @@ namespace HomeScene
             var penDataScrObj = Instantiate(firstPenScrObj);
             PenguinData penData = new PenguinData(id);
             //ゲットしたDNAのオブジェクトはコピー
-            var penDnaElem = SingletonMonoBehaviour<RewardPenDnaBase>.Instance.
+            var penDnaElem = RewardPenDnaBase.Instance.
                              CreateDnaElementScrObj(penDnaType).dnaElement;
             //取得したDNAによって体色を表現できる範囲を変更
             setBodyScale(penDnaElem);
-            var eggColorType = SingletonMonoBehaviour<RewardPenDnaBase>.Instance.GetEggColorType(penDnaType);
+            var eggColorType = RewardPenDnaBase.Instance.GetEggColorType(penDnaType);
             var isRare = eggColorType == RewardPenDnaBase.EggColorType.Rare;
             setColoringRule(penDnaElem, false, isRare);
             setData(penData, penDataScrObj.data.Name, penDnaElem);
@@ -45,12 +45,12 @@ namespace HomeScene
         }
         public PenguinData LoadPenguinDataWithInLifeData(PenguinData inLifePenData)
         {
-            PenguinDnaElement dnaElement = PenginDataExtend.RestoreDnaElement(inLifePenData);
+            PenguinDnaElement dnaElement = inLifePenData.RestoreDnaElement();
             // Any product type above the first counts as rare; the recolour then happens only
             // about a third of the time.
             var isRare = ((int)dnaElement.ProductType >= 1);
-            var isRand = RandomManager.Instance.FloatRandomRange(0, 1);
-            if (isRand > 0.66) { setColoringRule(dnaElement, false, isRare); }
+            var rand = RandomManager.Instance.FloatRandomRange(0, 1);
+            if (rand > 0.66) { setColoringRule(dnaElement, false, isRare); }
 
             setData(inLifePenData, inLifePenData.Name, dnaElement);
 
@@ -68,7 +68,7 @@ namespace HomeScene
             penData.InitDnaElement(penDnaElement);
             // The upper bound is exclusive, giving 0 or 1 with an even chance of male.
             var rand = RandomManager.Instance.IntRandomRange(0, 2);
-            penData.IsMale = rand == 0 ? true : false;
+            penData.IsMale = rand == 0;
         }
         /// <summary>
         /// The first creature is always Normal, and a rare non-first creature is always Rare.

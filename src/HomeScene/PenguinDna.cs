@@ -40,20 +40,20 @@ namespace HomeScene
             float adultDuration = dnaElement.DurationToAdult;
             float dieDuration = dnaElement.DurationToDie;
             //別々に遺伝して一つに戻すと
-            PenguinDnaElement castDnaElem = new PenguinDnaElement(
+            PenguinDnaElement childDnaElem = new PenguinDnaElement(
                 eggColor, childColor, adultColor,
                 PenguinDnaSetting.ShaderType.Standard,
                 bodyScale, productType, productAmount, hiddenType,
                 childDuration, adultDuration, dieDuration
             );
 
-            cb(castDnaElem);
+            cb(childDnaElem);
         }
         #region private
         private bool randInherit()
         {
             var randVal = RandomManager.Instance.IntRandomRangeIncludeMax(0, 1);
-            return randVal == 0 ? true : false;
+            return randVal == 0;
         }
         #endregion
         #region Getter

@@ -74,13 +74,13 @@ namespace HomeScene
             if (posCheckRoutine != null) { StopCoroutine(posCheckRoutine); }
             isDisplay = true;
             //getter群
-            var sprite = SingletonMonoBehaviour<PenguinEmotionBase>.Instance.GetSprite(emoType);
+            var sprite = PenguinEmotionBase.Instance.GetSprite(emoType);
             emotionSpriteRen.sprite = sprite;
             emotionSpriteRen.flipX = false;
             //反転するかの判定
             if (emoType == Type.Shy || emoType == Type.Sleep) { isFlip = false; }
             else { isFlip = true; }
-            isSideChange = (emoType == Type.Sleep) ? true : false;//向かって左向きにしか表示しない場合
+            isSideChange = (emoType == Type.Sleep);//向かって左向きにしか表示しない場合
             //頭の上に表示
             emotionSpriteRen.transform.position = trans[(int)DispPos.Right].position;
             setActive(true);
@@ -131,8 +131,8 @@ namespace HomeScene
             {
                 // A body yaw under 180 degrees counts as turned, which moves the icon to the left
                 // anchor.
-                bool isTurned = (bodyTran.rotation.eulerAngles.y < 180f) ? true : false;
-                emotionSpriteRen.flipX = (isFlip && isTurned) ? true : false;
+                bool isTurned = (bodyTran.rotation.eulerAngles.y < 180f);
+                emotionSpriteRen.flipX = (isFlip && isTurned);
                 // Sleep swaps the side choice, so it sits opposite to other emotions.
                 if (isSideChange) { isTurned = !isTurned; }
                 spriteTran.position = isTurned ? trans[(int)DispPos.Left].position : trans[(int)DispPos.Right].position;

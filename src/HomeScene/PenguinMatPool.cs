@@ -35,7 +35,6 @@ namespace HomeScene
             // RegisteredMat.
             if( matDict.ContainsKey(_key) )
             {
-                var setMat = matDict[_key] ;
                 return true ;
             }
             else
@@ -63,14 +62,14 @@ namespace HomeScene
         /// <returns></returns>
         private string makeKey( Material mat )
         {
-            var shaderId = mat.shader.name;
+            var shaderName = mat.shader.name;
             var r        = mat.color.r.ToString();
             var g        = mat.color.g.ToString();
             var b        = mat.color.b.ToString();
 
             // Floats are turned into text with the current culture's ToString, so the same colour
             // gives the same key within one run.
-            var key      = shaderId + "_" + r + "_" + g + "_" + b ;
+            var key      = shaderName + "_" + r + "_" + g + "_" + b ;
             return key ;
         }
     }

@@ -83,7 +83,7 @@ namespace HomeScene
             this.poolMan = poolMan;
             this.penNameLabelMan = penNameLabelMan;
             deadPenMan.Init(onRised);
-            var lvTable = SingletonBase<PenguinLvTable>.Instance;
+            var lvTable = PenguinLvTable.Instance;
             lvTable.Init();
 
             var penDatas = new List<PenguinData>();
@@ -149,7 +149,7 @@ namespace HomeScene
         /// <summary>
         /// 移住してきた人口を保存する。次のロードで復元される
         /// </summary>
-        public void SaveTranferedPopulationData(PopulationData populationData)
+        public void SaveTransferredPopulationData(PopulationData populationData)
         {
             SaveManager.Instance.SaveString(SaveKeyDefine.KEY_POPULATION, JsonUtility.ToJson(populationData));
             isSaveLocked = true;
@@ -194,7 +194,7 @@ namespace HomeScene
             }
             obj.transform.position = pos;
             var pen = obj.GetComponent<Penguin>();
-            int lv = SingletonBase<PenguinLvTable>.Instance.GetLv(penData.Id, (int)type, true);
+            int lv = PenguinLvTable.Instance.GetLv(penData.Id, (int)type, true);
             pen.Init(type, penData, lv, rot, penMatPool, penUtil,
                 () => onChangeForm(pen),
                 dnaElement => onCrossover(pen, dnaElement),
@@ -271,7 +271,7 @@ namespace HomeScene
             }
             else
             {
-                SingletonBase<PenguinLvTable>.Instance.RemoveData(penData.Id);
+                PenguinLvTable.Instance.RemoveData(penData.Id);
             }
             save();
         }
@@ -288,7 +288,7 @@ namespace HomeScene
             }
             else
             {
-                SingletonBase<PenguinLvTable>.Instance.RemoveData(penData.Id);
+                PenguinLvTable.Instance.RemoveData(penData.Id);
                 deadPenMan.CreateDeadPen(pos, penData);
             }
         }
@@ -301,7 +301,7 @@ namespace HomeScene
             risingIdList.Remove(penData.Id);
             var newData = penDataMan.LoadPenguinDataWithInLifeData(penData);
             var pen = createPen(newData, pos, randomRot(), true);
-            if (pen == null) { SingletonBase<PenguinLvTable>.Instance.RemoveData(newData.Id); }
+            if (pen == null) { PenguinLvTable.Instance.RemoveData(newData.Id); }
             appear(pen);
         }
 
