@@ -185,11 +185,11 @@ public class EggTransferManager : SceneBase {
         //復号化
         Debug.Log ("@@@@@@@ 引き継ぎデータ復号化開始 @@@@@@@");
         try {
-            string firstDecrypted = string.Empty;
-            SimpleEncryption.DecryptAesBase64 (code, out firstDecrypted);
+            string decrypted = string.Empty;
+            SimpleEncryption.DecryptAesBase64 (code, out decrypted);
 
-            Debug.Log (firstDecrypted);
-            return checkDecryptedData (firstDecrypted);
+            Debug.Log (decrypted);
+            return checkDecryptedData (decrypted);
 
         } catch {
             Debug.LogError ("復号化失敗");
@@ -234,7 +234,7 @@ public class EggTransferManager : SceneBase {
             penData.PartnerId = trPenData.PartnerId;
 
             //作成時間生成
-            PenguinDataExtend.InitCreatedTimeStr (penData);
+            penData.InitCreatedTimeStr ();
 
             //リストにつめる
             penDatas.Add (penData);
@@ -257,9 +257,9 @@ public class EggTransferManager : SceneBase {
         for (int i = 0; i < result.Length; i++) {
 
             if (i == 0 || i == 1 || i == 2 || i == 3 || i == 4 || i == 5 || i == 6 || i == 7 || i == 8) {
-                result[i] = (float) srcArray[i] * 1 / 100;
+                result[i] = (float) srcArray[i] / 100;
             } else if (i == 10) {
-                result[i] = (float) srcArray[i] * 1 / 10000;
+                result[i] = (float) srcArray[i] / 10000;
             } else {
                 result[i] = (float) srcArray[i];
             }

@@ -19,13 +19,12 @@ public class ComplexFurniture : Furniture {
         mTran.rotation = Quaternion.identity;
 
         //剛体つける
-        Rigidbody ridBody = colTran.gameObject.AddComponent<Rigidbody> ();
-        ridBody.isKinematic = true;
+        Rigidbody rigidBody = colTran.gameObject.AddComponent<Rigidbody> ();
+        rigidBody.isKinematic = true;
 
         //extents登録して当たり判定を無効に
         halfExtents = new Vector3[boxColliders.Length];
-        Quaternion rot = default (Quaternion);
-        rot = colTran.rotation;
+        Quaternion rot = colTran.rotation;
         // Extents are read with rotation cleared because bounds are world axis-aligned; a rotated
         // box would give inflated extents to CheckBox.
         colTran.rotation = Quaternion.identity;
@@ -39,9 +38,9 @@ public class ComplexFurniture : Furniture {
         matDefault = mRenderer.sharedMaterial;
     }
 
-    protected override void colliderIsTrigger (bool isTriger) {
+    protected override void colliderIsTrigger (bool isTrigger) {
         for (int i = 0; i < boxColliders.Length; i++) {
-            boxColliders[i].isTrigger = isTriger;
+            boxColliders[i].isTrigger = isTrigger;
         }
     }
 
@@ -55,12 +54,11 @@ public class ComplexFurniture : Furniture {
         //レイヤーマスク
 
         //メガ色々変更してもいいように
-        int mask = 1 << 8 | 1 << 10;
+        int mask = 1 << (int)HomeSetting.ObjectLayer.Penguin | 1 << (int)HomeSetting.ObjectLayer.Furniture;
         bool result = false;
         for (int i = 0; i < boxColliders.Length; i++) {
-            bool b = Physics.CheckBox (
-                colTran.TransformPoint (boxColliders[i].center), halfExtents[i], colTran.rotation, mask, QueryTriggerInteraction.Ignore);
-            if (b) {
+            if (Physics.CheckBox (
+                colTran.TransformPoint (boxColliders[i].center), halfExtents[i], colTran.rotation, mask, QueryTriggerInteraction.Ignore)) {
                 result = true;
                 break;
             }

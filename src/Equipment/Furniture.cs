@@ -60,15 +60,14 @@ public class Furniture : MonoBehaviour {
         mTran.rotation = Quaternion.identity;
 
         //剛体つける
-        Rigidbody ridBody = colTran.gameObject.AddComponent<Rigidbody> ();
+        Rigidbody rigidBody = colTran.gameObject.AddComponent<Rigidbody> ();
         // A kinematic body lets the collider register in physics queries without being moved by
         // simulation.
-        ridBody.isKinematic = true;
+        rigidBody.isKinematic = true;
 
         if (boxCollider != null) {
             //extents登録して当たり判定を無効に
-            Quaternion rot = default (Quaternion);
-            rot = colTran.rotation;
+            Quaternion rot = colTran.rotation;
             colTran.rotation = Quaternion.identity;
             halfExtent = boxCollider.bounds.extents;
             colTran.rotation = rot;
@@ -80,8 +79,8 @@ public class Furniture : MonoBehaviour {
         matDefault = mRenderer.sharedMaterial;
     }
 
-    public void SetDefaultMat (Material matDefault) {
-        matDefaultOption = matDefault;
+    public void SetDefaultMat (Material mat) {
+        matDefaultOption = mat;
     }
 
     /// <summary>
@@ -131,14 +130,14 @@ public class Furniture : MonoBehaviour {
         setDefaultMat ();
     }
 
-    protected virtual void colliderIsTrigger (bool isTriger) {
+    protected virtual void colliderIsTrigger (bool isTrigger) {
 
         if (boxCollider != null) {
-            boxCollider.isTrigger = isTriger;
+            boxCollider.isTrigger = isTrigger;
         } else if (capsuleCollider != null) {
-            capsuleCollider.isTrigger = isTriger;
+            capsuleCollider.isTrigger = isTrigger;
         } else if (sphereCollider != null) {
-            sphereCollider.isTrigger = isTriger;
+            sphereCollider.isTrigger = isTrigger;
         }
     }
 
@@ -150,7 +149,7 @@ public class Furniture : MonoBehaviour {
 
         //レイヤーマスク
         //メガ色々変更してもいいように
-        int mask = 1 << 8 | 1 << 10;
+        int mask = 1 << (int)HomeSetting.ObjectLayer.Penguin | 1 << (int)HomeSetting.ObjectLayer.Furniture;
         bool result = false;
 
         if (boxCollider != null) {

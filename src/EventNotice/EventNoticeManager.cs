@@ -38,7 +38,7 @@ public class EventNoticeManager : SceneBase {
     private string[] contentStrs;
 
     //日付
-    private DateTime dateBigin;
+    private DateTime dateBegin;
     private DateTime dateEnd;
     private bool isShowDate;
 

@@ -184,19 +184,19 @@ namespace ItemShopScene
         {
             Debug.Log("[" + itemParam.no + "]  " + itemParam.name + " 限定販売処理");
             
-            var Time = TimeManager.Instance;
+            var timeManager = TimeManager.Instance;
             
             beginDate = itemParam.BeginDateTime();
             limitDate = itemParam.LimitDateTime();
             var diffLimit = limitDate - beginDate;
             if (diffLimit.TotalMinutes < 0) { Debug.LogError("限定期間設定に誤りがあります。"); }
-            var checkLimit = limitDate - Time.Now();
-            if (checkLimit.TotalMinutes < 0) { Debug.LogWarning("販売期間が終了しています。"); }
+            var timeToLimit = limitDate - timeManager.Now();
+            if (timeToLimit.TotalMinutes < 0) { Debug.LogWarning("販売期間が終了しています。"); }
 
             // Negated so that the branches below read a positive value as minutes still to go
             // until that date.
-            int diffMinBegin = -Time.DiffMinutes(beginDate);
-            int diffMinLimit = -Time.DiffMinutes(limitDate);
+            int diffMinBegin = -timeManager.DiffMinutes(beginDate);
+            int diffMinLimit = -timeManager.DiffMinutes(limitDate);
 
 
             // Three windows, checked in order: before begin, from begin up to limit, and from
@@ -234,13 +234,13 @@ namespace ItemShopScene
             Debug.Log("______限定販売中");
             CheckMoney();
 
-            var lining = Color.red;
+            var clockColor = Color.red;
             // Under a day left shows red, otherwise yellow. For example, 1439 minutes gives red
             // and 1440 gives yellow.
-            if (diffMinLimit < OneDayMins) lining = Color.red;
-            else lining = Color.yellow;
+            if (diffMinLimit < OneDayMins) clockColor = Color.red;
+            else clockColor = Color.yellow;
 
-            setClockMarkColor(lining);
+            setClockMarkColor(clockColor);
         }
 
 
@@ -256,8 +256,8 @@ namespace ItemShopScene
 
         private void checkLimit()
         {
-            var Time = TimeManager.Instance;
-            int diffMinLimit = -Time.DiffMinutes(currLimitDate);
+            var timeManager = TimeManager.Instance;
+            int diffMinLimit = -timeManager.DiffMinutes(currLimitDate);
             
 
             // While ComingSoon, currLimitDate holds the begin date, so a negative value means the
@@ -267,7 +267,7 @@ namespace ItemShopScene
             {
                 currState = State.Selling;
                 currLimitDate = limitDate;
-                displaySelling(-Time.DiffMinutes(currLimitDate));
+                displaySelling(-timeManager.DiffMinutes(currLimitDate));
                 checkCover();
                 checkLimit();
             }

@@ -8,7 +8,7 @@ using Common;
 namespace ItemSlotScene
 {
     /// <summary>
-    /// Lazy singleton for owned items, persisted as one JSON string under "key_item_list".
+    /// Lazy singleton for owned items, persisted as one JSON string under SaveKeyDefine.KEY_ITEM_LIST.
     /// </summary>
     public class ItemDataListManager
     {
@@ -37,7 +37,7 @@ namespace ItemSlotScene
             // Cleared first so a reload never duplicates entries.
             this.itemDataList.Clear();
 
-            var itemDataListJson = SaveManager.Instance.LoadString("key_item_list");
+            var itemDataListJson = SaveManager.Instance.LoadString(SaveKeyDefine.KEY_ITEM_LIST);
             if (itemDataListJson == string.Empty)
             {
                 // Nothing saved yet: the list stays empty.
@@ -63,7 +63,7 @@ namespace ItemSlotScene
             var itemListData = new ItemListData(itemDatas);
 
             string itemDataListJson = JsonUtility.ToJson(itemListData);
-            SaveManager.Instance.SaveString("key_item_list", itemDataListJson);
+            SaveManager.Instance.SaveString(SaveKeyDefine.KEY_ITEM_LIST, itemDataListJson);
             Debug.Log("### アイテムデータ Json saved:" + itemDataListJson);
         }
 

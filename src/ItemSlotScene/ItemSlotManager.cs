@@ -242,7 +242,7 @@ namespace ItemSlotScene
         /// <param name="page">現在のページ</param>
         public void UpdateBtns(int page)
         {
-            var itemDataBase = SingletonMonoBehaviour<ItemDataBase>.Instance;
+            var itemDataBase = ItemDataBase.Instance;
 
             var list = ItemDataListManager.Instance.ItemList;
 
@@ -261,8 +261,7 @@ namespace ItemSlotScene
                 {
                     var itemdata = list[i];
 
-                    // An item counts as equipped only when its State is 1.
-                    slot.UpdateBtn(itemdata.No, itemdata.Id, itemdata.State == 1);
+                    slot.UpdateBtn(itemdata.No, itemdata.Id, itemdata.State == (int)ItemDataManager.State.Equip);
                 }
                 else
                 {
@@ -281,9 +280,8 @@ namespace ItemSlotScene
                 maxPage--;
             }
 
-            // [1] is Prev and [0] is Next, matching PageCtrl.
-            pageCtrButtons[1].interactable = (currPage > 0);
-            pageCtrButtons[0].interactable = (currPage < maxPage);
+            pageCtrButtons[(int)PageCtrl.Prev].interactable = (currPage > 0);
+            pageCtrButtons[(int)PageCtrl.Next].interactable = (currPage < maxPage);
 
             tmPage.SetText($"{currPage + 1} / {maxPage + 1}");
         }

@@ -118,7 +118,7 @@ namespace LanguageSelectScene
             SoundManager.Instance.PlaySe(SoundSeDefine.SE.PonConfirm);
             IngameTextManager.Instance.ChangeLanguage((IngameTextManager.Language)currIdx);
             // The logo scene reads this same key to skip language selection.
-            SaveManager.Instance.SaveBool("key_is_done_set_language", true);
+            SaveManager.Instance.SaveBool(SaveKeyDefine.KEY_IS_DONE_SET_LANGUAGE, true);
 
             FadeManager fade = FadeManager.Instance;
             fade.SetAlphaOne();

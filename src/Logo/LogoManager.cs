@@ -41,7 +41,7 @@ namespace Logo
             fade.Close(() =>
             {
                 // The saved key decides whether language selection is skipped.
-                bool isSetLanguage = SaveManager.Instance.LoadBool("key_is_done_set_language", false);
+                bool isSetLanguage = SaveManager.Instance.LoadBool(SaveKeyDefine.KEY_IS_DONE_SET_LANGUAGE, false);
                 
                 //初回から2回ログインしてたらシーン移動しない
                 if (!isSetLanguage)
@@ -52,7 +52,7 @@ namespace Logo
                     if (loginCount > 2)
                     {
                         isSetLanguage = true;
-                        SaveManager.Instance.SaveBool("key_is_done_set_language", true);
+                        SaveManager.Instance.SaveBool(SaveKeyDefine.KEY_IS_DONE_SET_LANGUAGE, true);
                     }
                 }
 

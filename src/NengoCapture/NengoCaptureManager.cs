@@ -23,7 +23,7 @@ namespace NengoCapture
         public void Init()
         {
             Debug.Log("年号キャプまね初期化  イベント終わったら非アクティブ化する");
-            SingletonMonoBehaviorDontDestroy<MaterialHolder>.Instance.Init(sourceMat);
+            MaterialHolder.Instance.Init(sourceMat);
         }
 
         // cb : 0:失敗  1:成功  の感じで
@@ -61,7 +61,7 @@ namespace NengoCapture
             }
 
             // 貼り付け
-            SingletonMonoBehaviorDontDestroy<MaterialHolder>.Instance.SetTexture(originalTexture);
+            MaterialHolder.Instance.SetTexture(originalTexture);
             cb(true);
             // The camera and canvas stay on for one more frame after the callback, and only then
             // are switched off.

@@ -55,7 +55,7 @@ namespace PresentScene
         // もらうべき報酬を取得してセットする
         private void decideReward( int penCount )
         {
-            var RDB = SingletonMonoBehaviour<RewardDataBase>.Instance;
+            var RDB = RewardDataBase.Instance;
             var RAN = RandomManager.Instance;
             var ev = ExpectedValManager.Instance;
             // ペンギンカウントが5未満or所持金がヤバそうならたまごor所持金配る
@@ -96,7 +96,7 @@ namespace PresentScene
         // 他2つの報酬を取得してセットする
         private void decideOtherReward( bool isUserGetRare )
         {
-            var RDB = SingletonMonoBehaviour<RewardDataBase>.Instance;
+            var RDB = RewardDataBase.Instance;
             var RAN = RandomManager.Instance;
 
             if(isUserGetRare)
@@ -176,14 +176,14 @@ namespace PresentScene
                 else if (rewardParam.type == RewardDataBase.Type.Egg)
                 {
                     return rewardImageBase.GetEggSprite(
-                        SingletonMonoBehaviour<RewardPenDnaBase>.Instance.GetEggColorType(rewardParam.penDnaType)
+                        RewardPenDnaBase.Instance.GetEggColorType(rewardParam.penDnaType)
                     );
                 }
                 return null;
             }
             else
             {
-                return SingletonMonoBehaviour<ItemDataBase>.Instance.GetItemParam(rewardParam.itemNo).sprite;
+                return ItemDataBase.Instance.GetItemParam(rewardParam.itemNo).sprite;
             }
         }
 

@@ -58,7 +58,7 @@ namespace TutorialScene
         // チュートリアルプレイしたことを保存しちゃう
         private void setPlayerConfirmedTutorial()
         {
-            SaveManager.Instance.SaveBool("key_player_confirm_tutorial", true);
+            SaveManager.Instance.SaveBool(SaveKeyDefine.KEY_PLAYER_CONFIRM_TUTORIAL, true);
         }
     }
 }

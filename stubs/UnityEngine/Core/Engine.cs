@@ -128,7 +128,6 @@ namespace UnityEngine
 
 		internal static void ComponentAdded(Component c)
 		{
-			var t = c.GetType();
 			if (c is MonoBehaviour)
 			{
 				c.updateFn = actionFor(c, "Update");
