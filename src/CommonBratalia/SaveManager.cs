@@ -148,7 +148,7 @@ namespace CommonBratalia
 			{
 				int loadVal = LoadInt(key, -99);
 
-				return (loadVal == 1) ? true : false;
+				return (loadVal == 1);
 			}
 
 			// デフォルト値を返す
@@ -164,7 +164,7 @@ namespace CommonBratalia
 			{
 				int loadVal = LoadInt(key, -99);
 
-				return (loadVal == 1) ? true : false;
+				return (loadVal == 1);
 			}
 
 			// デフォルト値を返す
